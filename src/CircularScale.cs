@@ -280,7 +280,7 @@ namespace Dratalin.HMI
         }
 
         [Description("The position of the scale's starting value")]
-        internal Position StartPosition {
+        public Position StartPosition {
             get { return (Position)m_startPosition; }
             set {
                 m_startPosition = (int)value;
@@ -309,7 +309,7 @@ namespace Dratalin.HMI
         }
 
         [Description("The position of the scale's ending value")]
-        internal Position StopPosition {
+        public Position StopPosition {
             get { return (Position)m_stopPosition; }
             set {
                 m_stopPosition = (int)value;

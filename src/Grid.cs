@@ -6,7 +6,7 @@ namespace Dratalin.HMI
 	/// <summary>
 	/// Grid settings for the host control. Every property change calls NotifyControl.
 	/// </summary>
-	[TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
+	[TypeConverter(typeof(GridTypeConverter))]
 	public class Grid:ViComponent
 	{
 		//data members

@@ -502,7 +502,7 @@ namespace Dratalin.HMI
                 Font _font = (Font)type.GetProperty("LabelFont").GetValue(value, null);
                 int _prec = (int)type.GetProperty("LabelPrecision").GetValue(value, null);
                 // StartPosition and StopPosition are unboxed as int, so those properties have to
-                // be declared int.
+                // be int or an enum over int, such as Position.
                 int _startpos = (int)type.GetProperty("StartPosition").GetValue(value, null);
                 int _stoppos = (int)type.GetProperty("StopPosition").GetValue(value, null);
                 Color _majorcolor = (Color)type.GetProperty("MajorTickColor").GetValue(value, null);
