@@ -381,15 +381,15 @@ namespace Dratalin.HMI
                             }
                             else if (dim == 2)
                             {
-                                // m_plotCount is set to the first array dimension
-                                // so that all of the plots can be added w/this array data.
-                                m_plotCount = arrayData.GetLength(0);
+                                // m_plotCount is set to the first array dimension once the block
+                                // is accepted, so that all of the plots can be added w/this array data.
+                                int plotCount = arrayData.GetLength(0);
                                 // For a [plots, samples] array, Length / plots is the sample
                                 // count; a 3 x 50 array gives 50.
-                                totalPointsToAddToPlot = arrayData.Length / m_plotCount;
+                                totalPointsToAddToPlot = arrayData.Length / plotCount;
 
                                 // Only eight Plot slots exist.
-                                if (m_plotCount > 8)
+                                if (plotCount > 8)
                                 {
                                     m_exceptionNotification.Exception = new System.ArgumentException("The maximum number of plots have been exceeded", "Value");
                                 }
@@ -401,6 +401,7 @@ namespace Dratalin.HMI
                                 {
                                     #region Add one sample in DateTimeMode
 
+                                    m_plotCount = plotCount;
                                     skipStartIndexIncrementSafetyTest = true;
 
                                     int index = m_startIndex;
@@ -578,6 +579,7 @@ namespace Dratalin.HMI
                                 }
                                 else
                                 {
+                                    m_plotCount = plotCount;
                                     for (int plot = 0; plot < m_plotCount; plot++)
                                     {
                                         int count = 0;
@@ -815,19 +817,19 @@ namespace Dratalin.HMI
                     if (!m_exceptionNotification.Flag)
                     {
                         UpdateDisplayBuffer();
-                    }
 
-                    // The next write starts right after the slots just covered.
-                    m_startIndex += m_sampleCount;
+                        // The next write starts right after the slots just covered.
+                        m_startIndex += m_sampleCount;
 
-                    // The date-time span on the next call is measured from here.
-                    m_dateStartIndex = m_startIndex;
+                        // The date-time span on the next call is measured from here.
+                        m_dateStartIndex = m_startIndex;
 
-                    if (skipStartIndexIncrementSafetyTest == false)
-                    {
-                        if (m_startIndex >= this.m_bufferSize)
+                        if (skipStartIndexIncrementSafetyTest == false)
                         {
-                            m_startIndex -= this.m_bufferSize;
+                            if (m_startIndex >= this.m_bufferSize)
+                            {
+                                m_startIndex -= this.m_bufferSize;
+                            }
                         }
                     }
                 } // if value is not null
@@ -1700,7 +1702,7 @@ namespace Dratalin.HMI
                 double range = minVal - maxVal;
 
                 // A flat trace at 0 gets a fixed span of -1..1. Any other flat value gets a margin
-                // of 10 % of the value, e.g. 50 gives 45..55.
+                // of 10 % of the value's size, e.g. 50 gives 45..55 and -50 gives -55..-45.
                 if (Math.Abs(range) > 0)
                 {
                     if ((m_autoScale == AutoScale.Max) || (m_autoScale == AutoScale.Both))
@@ -1724,12 +1726,12 @@ namespace Dratalin.HMI
                     {
                         if ((m_autoScale == AutoScale.Max) || (m_autoScale == AutoScale.Both))
                         {
-                            m_yAxis.MaxValue = minVal + 0.1 * minVal;
+                            m_yAxis.MaxValue = minVal + 0.1 * Math.Abs(minVal);
                         }
 
                         if ((m_autoScale == AutoScale.Min) || (m_autoScale == AutoScale.Both))
                         {
-                            m_yAxis.MinValue = maxVal - 0.1 * maxVal;
+                            m_yAxis.MinValue = maxVal - 0.1 * Math.Abs(maxVal);
                         }
                     }
                 }
@@ -1874,18 +1876,16 @@ namespace Dratalin.HMI
             }
 
             // Leading counter = samples already scrolled off the left. The first step takes the
-            // whole offset, then it grows by each call's sample count. With m_displaySize 101 and
-            // 150 samples it is 49, and the next sample makes it 50.
-            if (m_displayFrom > 0)
+            // whole offset, then it grows by each call's sample count, also when the window start
+            // wraps to slot 0. With m_displaySize 101 and 150 samples it is 49, and the next
+            // sample makes it 50.
+            if (m_liveLeadingPointCounter != 0)
             {
-                if (m_liveLeadingPointCounter == 0)
-                {
-                    m_liveLeadingPointCounter += m_displayFrom;
-                }
-                else
-                {
-                    m_liveLeadingPointCounter += m_sampleCount;
-                }
+                m_liveLeadingPointCounter += m_sampleCount;
+            }
+            else if (m_displayFrom > 0)
+            {
+                m_liveLeadingPointCounter += m_displayFrom;
             }
         }
 

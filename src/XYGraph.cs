@@ -505,28 +505,28 @@ namespace Dratalin.HMI
 					}
 					else
 					{
-						// All samples are equal, so the pad is 10% of the value itself. Example:
-						// every sample 5 gives 4.5..5.5.
-						if((ymax + 0.1*ymax) > m_yAxis.MinValue)
+						// All samples are equal, so the pad is 10% of the value's size. Example:
+						// every sample 5 gives 4.5..5.5, and -5 gives -5.5..-4.5.
+						if((ymax + 0.1*Math.Abs(ymax)) > m_yAxis.MinValue)
 						{
 							if((m_autoScale == AutoScale.Max) | (m_autoScale == AutoScale.Both))
 							{
-								m_yAxis.MaxValue = ymax + 0.1*ymax;
+								m_yAxis.MaxValue = ymax + 0.1*Math.Abs(ymax);
 							}
 							if((m_autoScale == AutoScale.Min) | (m_autoScale == AutoScale.Both))
 							{
-								m_yAxis.MinValue = ymin - 0.1*ymin;
+								m_yAxis.MinValue = ymin - 0.1*Math.Abs(ymin);
 							}
 						}
 						else
 						{
 							if((m_autoScale == AutoScale.Min) | (m_autoScale == AutoScale.Both))
 							{
-								m_yAxis.MinValue = ymin - 0.1*ymin;
+								m_yAxis.MinValue = ymin - 0.1*Math.Abs(ymin);
 							}
 							if((m_autoScale == AutoScale.Max) | (m_autoScale == AutoScale.Both))
 							{
-								m_yAxis.MaxValue = ymax + 0.1*ymax;
+								m_yAxis.MaxValue = ymax + 0.1*Math.Abs(ymax);
 							}
 						}
 					}
@@ -595,28 +595,28 @@ namespace Dratalin.HMI
 					}
 					else
 					{
-						// All x values are equal, so the axis is padded by 10% of that value.
-						// Example: 20 gives 18..22.
-						if((xmax + 0.1*xmax) > m_xAxis.MinValue)
+						// All x values are equal, so the axis is padded by 10% of that value's
+						// size. Example: 20 gives 18..22, and -20 gives -22..-18.
+						if((xmax + 0.1*Math.Abs(xmax)) > m_xAxis.MinValue)
 						{
 							if((m_autoScale == AutoScale.Max) | (m_autoScale == AutoScale.Both))
 							{
-								m_xAxis.MaxValue = xmax + 0.1*xmax;
+								m_xAxis.MaxValue = xmax + 0.1*Math.Abs(xmax);
 							}
 							if((m_autoScale == AutoScale.Min) | (m_autoScale == AutoScale.Both))
 							{
-								m_xAxis.MinValue = xmin - 0.1*xmin;
+								m_xAxis.MinValue = xmin - 0.1*Math.Abs(xmin);
 							}
 						}
 						else
 						{
 							if((m_autoScale == AutoScale.Min) | (m_autoScale == AutoScale.Both))
 							{
-								m_xAxis.MinValue = xmin - 0.1*xmin;
+								m_xAxis.MinValue = xmin - 0.1*Math.Abs(xmin);
 							}
 							if((m_autoScale == AutoScale.Max) | (m_autoScale == AutoScale.Both))
 							{
-								m_xAxis.MaxValue = xmax + 0.1*xmax;
+								m_xAxis.MaxValue = xmax + 0.1*Math.Abs(xmax);
 							}
 						}
 					}
