@@ -315,6 +315,8 @@ namespace Dratalin.HMI
             {
                 // Clearing first means Flag reflects only errors raised by this call.
                 m_exceptionNotification.Clear();
+                // The plot count the display buffer was built with, kept for a refused input.
+                int acceptedPlotCount = m_plotCount;
                 // The date-time paths wrap m_startIndex themselves before writing, so the final
                 // wrap at the end is skipped for them.
                 bool skipStartIndexIncrementSafetyTest = false;
@@ -381,15 +383,15 @@ namespace Dratalin.HMI
                             }
                             else if (dim == 2)
                             {
-                                // m_plotCount is set to the first array dimension once the block
-                                // is accepted, so that all of the plots can be added w/this array data.
-                                int plotCount = arrayData.GetLength(0);
+                                // m_plotCount is set to the first array dimension
+                                // so that all of the plots can be added w/this array data.
+                                m_plotCount = arrayData.GetLength(0);
                                 // For a [plots, samples] array, Length / plots is the sample
                                 // count; a 3 x 50 array gives 50.
-                                totalPointsToAddToPlot = arrayData.Length / plotCount;
+                                totalPointsToAddToPlot = arrayData.Length / m_plotCount;
 
                                 // Only eight Plot slots exist.
-                                if (plotCount > 8)
+                                if (m_plotCount > 8)
                                 {
                                     m_exceptionNotification.Exception = new System.ArgumentException("The maximum number of plots have been exceeded", "Value");
                                 }
@@ -401,7 +403,6 @@ namespace Dratalin.HMI
                                 {
                                     #region Add one sample in DateTimeMode
 
-                                    m_plotCount = plotCount;
                                     skipStartIndexIncrementSafetyTest = true;
 
                                     int index = m_startIndex;
@@ -579,7 +580,6 @@ namespace Dratalin.HMI
                                 }
                                 else
                                 {
-                                    m_plotCount = plotCount;
                                     for (int plot = 0; plot < m_plotCount; plot++)
                                     {
                                         int count = 0;
@@ -831,6 +831,10 @@ namespace Dratalin.HMI
                                 m_startIndex -= this.m_bufferSize;
                             }
                         }
+                    }
+                    else
+                    {
+                        m_plotCount = acceptedPlotCount;
                     }
                 } // if value is not null
             }
