@@ -193,13 +193,12 @@ namespace Dratalin.HMI
 			if(m_caption != String.Empty)
 			{
 				Rectangle r = PlotRectangle;
-				int height = (int)GetLabelSize(g, m_caption, this.Font).Height;
+				SizeF size = GetLabelSize(g, m_caption, this.Font);
 				SolidBrush brush = new SolidBrush(this.ForeColor);
-				float x = r.X + (r.Width - GetLabelSize(g, m_caption, this.Font).Width) / 2;
-				g.DrawString(m_caption, this.Font, brush, x, r.Y);
+				g.DrawString(m_caption, this.Font, brush, r.X + (r.Width - size.Width) / 2, r.Y);
 				brush.Dispose();
-				r.Y += height;
-				r.Height -= height;
+				r.Y += (int)size.Height;
+				r.Height -= (int)size.Height;
 				PlotRectangle = r;
 			}
 		}
