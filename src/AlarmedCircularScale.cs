@@ -199,7 +199,8 @@ namespace Dratalin.HMI
 		/// </summary>
 		protected override void DrawLabels(Graphics g,int radius, Point centerPoint, Rectangle rc)
 		{
-			if( m_defaultLabels.Count > 0 )
+			// As in CircularScale, labels not built for the current tick count are not drawn.
+			if( m_defaultLabels.Count == m_majorTickCount )
 			{
 				float radius1 = (float) radius;
 				Rectangle rcText = Rectangle.Empty ;
@@ -211,8 +212,7 @@ namespace Dratalin.HMI
 				SolidBrush brush = new SolidBrush(m_majorTickColor);
 				for(int i=0;i<m_majorTickCount;i++)
 				{
-					// The cast assumes m_defaultLabels holds TickLabel objects and has at least
-					// m_majorTickCount entries, one per major tick.
+					// The cast assumes m_defaultLabels holds TickLabel objects, one per major tick.
 					TickLabel label = (TickLabel) m_defaultLabels[i];
 					string strLabel = label.Label;
 					sizeMax.Width = (g.MeasureString(strLabel, m_font)).Width ;

@@ -175,12 +175,14 @@ namespace Dratalin.HMI
 					// Adjust for bevel if any
 					Rectangle infRect = rc;
 					if (m_BorderStyle != BorderStyle.None) {
+						brush.Dispose();
 						brush = new SolidBrush(m_BorderColor);
 						g.FillRectangle(brush, meterRect.Left, meterRect.Top, meterRect.Width, m_BorderSize);
 						g.FillRectangle(brush, meterRect.Left, meterRect.Top, m_BorderSize, meterRect.Height);
 						// With Fixed3D the bottom and right edges use the shadow colour. Otherwise
 						// all four edges use BorderColor.
 						if (m_BorderStyle == BorderStyle.Fixed3D) {
+							brush.Dispose();
 							brush = new SolidBrush(m_BorderShadowColor);
 						}
 						g.FillRectangle(brush, meterRect.Left, meterRect.Bottom - m_BorderSize, meterRect.Width, m_BorderSize);
@@ -238,6 +240,7 @@ namespace Dratalin.HMI
 			}
 			catch {
 				// Object may have been disposed - paint the background only and be done
+				brush.Dispose();
 				brush = new SolidBrush(this.BackColor);
 				// If drawing throws, only the background is painted for this frame, and it is
 				// still flushed below.
@@ -289,7 +292,8 @@ namespace Dratalin.HMI
 									sum += (double)Convert.ChangeType(valArray.GetValue(xx), TypeCode.Double);
 								}
 								catch {
-									break;
+									// Like a value that can't be converted, the array is refused whole.
+									return;
 								}
 							}
 							// A one-dimensional array is shown as the average of its elements. An
@@ -924,8 +928,8 @@ namespace Dratalin.HMI
 				g.DrawLine(p, m_scale.CenterPoint.X, m_scale.CenterPoint.Y, ptrEnd.X, ptrEnd.Y);
 				p.Dispose();
 
-				// Draw aperture
-				Rectangle rc2 = new Rectangle(rc.X + rc.Width / 2 - 5, rc.Y + rc.Height / 2 - 5, 10, 10);
+				// Draw aperture at the scale's centre
+				Rectangle rc2 = new Rectangle(m_scale.CenterPoint.X - 5, m_scale.CenterPoint.Y - 5, 10, 10);
 				SolidBrush b = new SolidBrush(this.ForeColor);
 				g.FillEllipse(b, rc2);
 				b.Dispose();

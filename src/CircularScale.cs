@@ -143,6 +143,7 @@ namespace Dratalin.HMI
             m_maxAngle = (float)((m_stopPosition * 30) - 90);
             m_range = (float)(360 - Math.Abs(m_minAngle - m_maxAngle));
 
+            m_tickLabelColor = Color.Black;
             m_font = labelFont;
             m_labelPrecision = precision;
 
@@ -172,6 +173,7 @@ namespace Dratalin.HMI
             m_maxAngle = (float)((m_stopPosition * 30) - 90);
             m_range = (float)(360 - Math.Abs(m_minAngle - m_maxAngle));
 
+            m_tickLabelColor = Color.Black;
             m_font = labelFont;
             m_labelPrecision = precision;
 
@@ -194,7 +196,11 @@ namespace Dratalin.HMI
 
             m_startPosition = (int)7;
             m_stopPosition = (int)5;
+            m_minAngle = (float)((m_startPosition * 30) - 90);
+            m_maxAngle = (float)((m_stopPosition * 30) - 90);
+            m_range = (float)(360 - Math.Abs(m_minAngle - m_maxAngle));
 
+            m_tickLabelColor = Color.Black;
             m_font = labelFont;
             m_labelPrecision = precision;
 
@@ -202,6 +208,8 @@ namespace Dratalin.HMI
             m_customLabels = new ArrayList(m_majorTickCount);
 
             m_labelFormat = labelFormat;
+
+            UpdateLabels();
         }
         #endregion
 
@@ -654,8 +662,9 @@ namespace Dratalin.HMI
         }
 
         protected virtual void DrawLabels(Graphics g, int radius, Point centerPoint, Rectangle rc) {
-            // With no labels built, for example when max <= min from the start, nothing is drawn.
-            if (m_defaultLabels.Count > 0) {
+            // Labels that were not built for the current tick count, for example when max <= min
+            // from the start or the count changed while it was, are not drawn.
+            if (m_defaultLabels.Count == m_majorTickCount) {
                 // Labels sit outside the tick ring, at 70% of the radius and at least 10 pixels.
                 float labelRadius = radius + Math.Max((float)(0.7 * radius), 10);
 

@@ -369,6 +369,8 @@ namespace Dratalin.HMI
 				DrawLeft(g, rc);
 			else if(m_placement == AxisPlacement.Top)
 				DrawTop(g, rc);
+			else if(m_placement == AxisPlacement.Bottom)
+				DrawBottom(g, rc);
 		}
 
 		protected virtual void DrawLeft(Graphics g, Rectangle rc)

@@ -154,6 +154,7 @@ namespace Dratalin.HMI
 			g.DrawLine(borderPen, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Top);
 			g.DrawLine(borderPen, rectangle.Left, rectangle.Top, rectangle.Left, rectangle.Bottom);
 
+			borderPen.Dispose();
 			borderPen = new Pen(borderShadowColor);
 			g.DrawLine(borderPen, rectangle.Left, rectangle.Bottom, rectangle.Right, rectangle.Bottom);
 			g.DrawLine(borderPen, rectangle.Right, rectangle.Top, rectangle.Right, rectangle.Bottom);
@@ -165,7 +166,7 @@ namespace Dratalin.HMI
 
 			// Clips to the area inside the one-pixel border so ticks and labels that run past the
 			// edge do not draw over it.
-			g.Clip=new Region(rectangle);
+			g.SetClip(rectangle);
 			if (vertical)
 				DrawVertical(g, rectangle, value, pointer);
 			else
@@ -188,7 +189,7 @@ namespace Dratalin.HMI
 			double majorTickSpace = (double)rectangle.Height/(double)m_majorTickCount;
 
 			//calc pixel offset
-			double dblMTline = (int)(value / m_majorTickIncrement);
+			double dblMTline = System.Math.Floor(value / m_majorTickIncrement);
 			double dblResidual = value - dblMTline * m_majorTickIncrement;
 			// The residual becomes pixels in the same ratio as one increment to one major gap,
 			// e.g. value 37, increment 10, height 100, 5 ticks: residual 7, gap 20, offset 14.
@@ -293,7 +294,7 @@ namespace Dratalin.HMI
 			double majorTickSpace = (double)rectangle.Width/(double)m_majorTickCount;
 
 			//calc pixel offset
-			double dblMTline = (int)(value / m_majorTickIncrement);
+			double dblMTline = System.Math.Floor(value / m_majorTickIncrement);
 			double dblResidual = value - dblMTline * m_majorTickIncrement;
 			offset = dblResidual * (majorTickSpace)/m_majorTickIncrement;
 			//-----------------------------

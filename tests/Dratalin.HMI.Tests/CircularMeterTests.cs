@@ -24,6 +24,19 @@ public class CircularMeterTests
         Assert.Equal(100.0, meter.Value);
         meter.Value = new double[] { 10, 20, 30 };
         Assert.Equal(20.0, meter.Value);
+        // An array with an element that is no number is refused whole, like "abc".
+        meter.Value = new object[] { 10, "abc", 30 };
+        Assert.Equal(20.0, meter.Value);
+
+        // A new value redraws only the needle. On a tall meter the aperture stays on the centre
+        // of the scale, the square at the top, 74,75.
+        meter = new CircularMeter();
+        meter.Size = new Size(150, 200);
+        Pixels.Render(meter);
+        meter.Value = 50;
+        bitmap = Pixels.Render(meter);
+        Assert.True(Pixels.Count(bitmap, meter.ForeColor, new Rectangle(69, 70, 11, 11)) > 50);
+        Assert.Equal(0, Pixels.Count(bitmap, meter.ForeColor, new Rectangle(60, 90, 30, 20)));
     }
 
     [Fact]

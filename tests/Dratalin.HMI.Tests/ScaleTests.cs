@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Drawing;
+using System.Reflection;
 using Dratalin.HMI;
 using Xunit;
 
@@ -25,6 +26,22 @@ public class ScaleTests
         Assert.True(Pixels.Count(bitmap, Color.FromArgb(155, 155, 155), Whole) > 50);
         Assert.True(Pixels.Count(bitmap, Color.Black, Whole) > 10);
         Draw(new CircularScale(), 20);
+
+        // The other constructors lay out and label the scale the same way.
+        Font font = new Font("Arial", 8f);
+        foreach (CircularScale other in new[] { new CircularScale(0, 100, 9, 4, font, 0),
+            new CircularScale(0, 100, 9, font, 0), new CircularScale(0, 100, 9, 4, font, 0, LabelFormat.Default) })
+        {
+            bitmap = Draw(other, 40);
+            Assert.True(Pixels.Count(bitmap, Color.FromArgb(155, 155, 155), Whole) > 50);
+            Assert.True(Pixels.Count(bitmap, Color.Black, Whole) > 10);
+        }
+
+        // While the range is inverted the labels can't follow a new tick count, and are left out.
+        CircularScale inverted = new CircularScale();
+        inverted.MinValue = 200;
+        inverted.MajorTickCount = 15;
+        Assert.True(Pixels.Count(Draw(inverted, 40), Color.FromArgb(155, 155, 155), Whole) > 50);
     }
 
     [Fact]
@@ -96,5 +113,16 @@ public class ScaleTests
         Assert.Equal(new[] { "0.0", "1.0", "2.0", "3.0", "4.0", "5.0" }, Texts(scale.Labels));
         scale.MinValue = 8;
         Assert.Equal(new[] { "0.0", "1.0", "2.0", "3.0", "4.0", "5.0" }, Texts(scale.Labels));
+
+        // A new scale is placed at the bottom, and is drawn there.
+        Bitmap bitmap = new Bitmap(200, 50);
+        using (Graphics g = Graphics.FromImage(bitmap))
+        {
+            g.Clear(Color.White);
+            typeof(LinearScale).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new LinearScale(), new object[] { g, new Rectangle(10, 5, 180, 40) });
+        }
+        Assert.True(Pixels.Count(bitmap, Color.Red, new Rectangle(0, 0, 200, 50)) > 20);
+        Assert.True(Pixels.Count(bitmap, Color.Black, new Rectangle(0, 0, 200, 50)) > 20);
     }
 }
