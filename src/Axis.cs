@@ -321,8 +321,8 @@ namespace Dratalin.HMI
 			}
 			set
 			{
-				// Capped at 5 decimal places. There is no lower bound here.
-				m_labelPrecision = Math.Min(value, 5);
+				// Kept between 0 and 5 decimal places.
+				m_labelPrecision = Math.Max(0, Math.Min(value, 5));
 				UpdateLabels();
 				NotifyControl();
 			}
@@ -488,9 +488,8 @@ namespace Dratalin.HMI
 			// Pad it 1.5 the height of the label font
 			//
 			float fPad = 0;
-			// Compared to String.Empty only, so a null Units value passes this test and reaches
-			// m_units.Length in DrawUnitsLeft.
-			if(m_units!=String.Empty)
+			// Null Units, like empty ones, draw no units caption.
+			if(!String.IsNullOrEmpty(m_units))
 			{
 				fPad = 1.5f * m_font.Size;
 			}
@@ -572,7 +571,7 @@ namespace Dratalin.HMI
 
 		protected virtual void DrawUnitsLeft(Graphics g, Rectangle rc)
 		{
-			if(m_units!=String.Empty)
+			if(!String.IsNullOrEmpty(m_units))
 			{
 				string fam		= m_font.Name;
 				// The units caption never uses a font smaller than 10 points, even when the label
@@ -606,12 +605,13 @@ namespace Dratalin.HMI
 					rs.Offset(0, hs);
 				}
 				sb.Dispose();
+				f.Dispose();
 			}
 		}
 
 		protected virtual void DrawUnitsBottom(Graphics g, Rectangle rc)
 		{
-			if(m_units!=String.Empty)
+			if(!String.IsNullOrEmpty(m_units))
 			{
 				string fam		= m_font.Name;
 				float  ems		= Math.Max(m_font.Size, 10f);
@@ -625,6 +625,8 @@ namespace Dratalin.HMI
 
 				float xofs = (rs.Width - s.Width)/2;
 				g.DrawString(m_units, f, sb, rs.X+xofs-1, rs.Y);
+				sb.Dispose();
+				f.Dispose();
 			}
 		}
 

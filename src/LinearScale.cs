@@ -247,9 +247,8 @@ namespace Dratalin.HMI
 			}
 			set
 			{
-				// Precision is capped at 5 decimal places. Negative values are not clamped here
-				// and go straight into the "f" format string.
-				m_labelPrecision = (int)Math.Min(value, (int)5);
+				// Precision is kept between 0 and 5 decimal places.
+				m_labelPrecision = (int)Math.Max(0, Math.Min(value, (int)5));
 				this.UpdateLabels();
 			}
 		}

@@ -386,14 +386,18 @@ namespace Dratalin.HMI
                                 // m_plotCount is set to the first array dimension
                                 // so that all of the plots can be added w/this array data.
                                 m_plotCount = arrayData.GetLength(0);
-                                // For a [plots, samples] array, Length / plots is the sample
-                                // count; a 3 x 50 array gives 50.
-                                totalPointsToAddToPlot = arrayData.Length / m_plotCount;
+                                // For a [plots, samples] array, the second dimension is the
+                                // sample count; a 3 x 50 array gives 50.
+                                totalPointsToAddToPlot = arrayData.GetLength(1);
 
-                                // Only eight Plot slots exist.
+                                // Only eight Plot slots exist, and a block with no rows has no plot.
                                 if (m_plotCount > 8)
                                 {
                                     m_exceptionNotification.Exception = new System.ArgumentException("The maximum number of plots have been exceeded", "Value");
+                                }
+                                else if (m_plotCount == 0)
+                                {
+                                    m_exceptionNotification.Exception = new System.ArgumentException("Invalid array dimension", "Value");
                                 }
                                 else if (totalPointsToAddToPlot > m_bufferSize)
                                 {
@@ -423,8 +427,9 @@ namespace Dratalin.HMI
                                             diff = ticks - m_previousTicks;
                                         }
 
-                                        // TickCount is msec resolution
-                                        long ticksElapsed = ticks - m_startTicks;
+                                        // TickCount is msec resolution; taken modulo 2^32, the
+                                        // elapsed time stays right when the counter wraps.
+                                        long ticksElapsed = (uint)(ticks - m_startTicks);
                                         double secondsElapsed = ((double)ticksElapsed / 1000.0);
                                         // In date-time mode the ring slot comes from wall-clock
                                         // time, not from how many values arrived. m_stepSize is
@@ -614,9 +619,9 @@ namespace Dratalin.HMI
                             }
                         }
 
-                        // Non-date-time input and multi-point blocks fix the start time on their
-                        // first successful write.
-                        if (!m_DateTimeMode || (totalPointsToAddToPlot > 1))
+                        // Non-date-time input, one-dimensional arrays and multi-point blocks fix the
+                        // start time on their first successful write.
+                        if (!m_DateTimeMode || (totalPointsToAddToPlot > 1) || (dim == 1))
                         {
                             if (!m_exceptionNotification.Flag)
                             {
@@ -673,8 +678,9 @@ namespace Dratalin.HMI
                                     diff = ticks - m_previousTicks;
                                 }
 
-                                // TickCount is msec resolution
-                                long ticksElapsed = ticks - m_startTicks;
+                                // TickCount is msec resolution; taken modulo 2^32, the
+                                // elapsed time stays right when the counter wraps.
+                                long ticksElapsed = (uint)(ticks - m_startTicks);
                                 double secondsElapsed = ((double)ticksElapsed / 1000.0);
                                 sampleCount = (int)(secondsElapsed * m_stepSize);
 
@@ -876,9 +882,9 @@ namespace Dratalin.HMI
             {
                 int oldDisplaySize = m_displaySize;
 
-                // A value above the buffer size stores the buffer size, so the getter then returns
-                // BufferSize - 1.
-                if (value > m_bufferSize)
+                // A value at or above the buffer size stores the buffer size, so the getter then
+                // returns BufferSize - 1.
+                if (value >= m_bufferSize)
                 {
                     m_displaySize = m_bufferSize;
                 }
@@ -1258,7 +1264,7 @@ namespace Dratalin.HMI
                 r.Height -= ScrollBar.Height;
             }
 
-            bool designMode = true;
+            bool designMode = this.DesignMode;
 
             if ((m_caption != string.Empty) || (m_bShowMode && !designMode))
             {
@@ -1579,7 +1585,7 @@ namespace Dratalin.HMI
 
             // The caller's clip is restored at the end.
             Region originalRegion = g.Clip;
-            g.Clip = new Region(new Rectangle(r.Left, r.Top, r.Width, r.Height));
+            g.SetClip(new Rectangle(r.Left, r.Top, r.Width, r.Height));
 
             Rectangle rangeRect = this.m_plotRectangle;
             rangeRect.Inflate(-2, -2);
@@ -1592,7 +1598,7 @@ namespace Dratalin.HMI
             // Need to save space for "cylinder" effect..., shrink plot area by 2 pixels on each side.
             r.Inflate(-2, -2);
             Rectangle clipRect = new Rectangle(r.X, r.Y, r.Width, r.Height);
-            g.Clip = new Region(clipRect);
+            g.SetClip(clipRect);
 
             // Now Plot the data
             if (m_displayBuffer != null)
@@ -1651,6 +1657,7 @@ namespace Dratalin.HMI
             borderPen.Dispose();
 
             g.Clip = originalRegion;
+            originalRegion.Dispose();
             PlotRectangle = r;
         }
 

@@ -152,6 +152,10 @@ namespace Dratalin.HMI
 							m_exceptionNotification.Exception = new ArgumentException("XValues must be an array","XValues");
 						}
 					}
+					else
+					{
+						m_exceptionNotification.Exception = new ArgumentException("XValues must be an array","XValues");
+					}
 					if(!m_exceptionNotification.Flag)
 						ConfigureXAxis();
 				}
@@ -192,7 +196,7 @@ namespace Dratalin.HMI
 								m_plotCount = Math.Min(ah.GetLength(0), 8);
 								// Points per series is the column count. Example: a 3x100 array
 								// gives 100 points for each of 3 series.
-								m_numberOfPoints = ah.Length/ah.GetLength(0);
+								m_numberOfPoints = ah.GetLength(1);
 								for(int j=0;j<m_plotCount;j++)
 								{
 									m_yValues[j].Size = m_numberOfPoints;
@@ -273,7 +277,7 @@ namespace Dratalin.HMI
 								// Row 0 holds the x values and each further row is one series.
 								// Example: 9 rows give 8 series, and extra rows are dropped.
 								m_plotCount = Math.Min(ah.GetLength(0)-1, 8);
-								m_numberOfPoints = ah.Length/ah.GetLength(0);
+								m_numberOfPoints = ah.GetLength(1);
 								m_xValues = new double[m_numberOfPoints];
 								for(int i=0;i<m_plotCount;i++)
 								{
@@ -371,7 +375,7 @@ namespace Dratalin.HMI
 			Region oldRegion = g.Clip;
 			Rectangle newRegion = rect;
 			GenerateDesignTimeData();
-			g.Clip = new Region(newRegion);
+			g.SetClip(newRegion);
 			Rectangle plotRectangle = m_plotRectangle;
 			// Shrunk by 2 px so the fill and grids sit inside the border drawn later.
 			plotRectangle.Inflate(-2,-2);
@@ -382,7 +386,7 @@ namespace Dratalin.HMI
 			// Lines are clipped 2 px inside the plot area so they do not overwrite the border.
 			rect.Inflate(-2,-2);
 			Rectangle rect2 = new Rectangle(rect.X,rect.Y,rect.Width,rect.Height);
-			g.Clip = new Region(rect2);
+			g.SetClip(rect2);
 			int number, j;
 			if((m_xValues != null) & (m_yValues != null))
 			{
@@ -423,12 +427,13 @@ namespace Dratalin.HMI
 				}
 			}
 			// Restore the unshrunk clip so the full border rectangle can be drawn.
-			g.Clip = new Region(newRegion);
+			g.SetClip(newRegion);
 			Pen borderStyle = new Pen(XAxis.TickLabelColor);
 			g.DrawRectangle(borderStyle, plotRectangle);
 			borderStyle.Dispose();
 			// Restore the caller's clip so later drawing is not limited to the plot.
 			g.Clip = oldRegion;
+			oldRegion.Dispose();
 			PlotRectangle = rect;
 		}
 
@@ -456,7 +461,8 @@ namespace Dratalin.HMI
 					}
 				}
 				double range = ymax - ymin;
-				if(ymin != ymax)
+				// With no visible sample read, ymin is still above ymax and the axis is left alone.
+				if(ymin < ymax)
 				{
 					// Set the bound on the side the axis is moving towards first. If the padded
 					// new max lies above the current min, raise Max and then Min. Otherwise lower
@@ -486,7 +492,7 @@ namespace Dratalin.HMI
 						}
 					}
 				}
-				else
+				else if(ymin == ymax)
 				{
 					// All visible samples are zero, so a ±10% pad would be zero width. Both bounds
 					// are set to -1..1 whatever the AutoScale mode.
@@ -548,8 +554,8 @@ namespace Dratalin.HMI
 					xmax = Math.Max(m_xValues[j],xmax);
 				}
 				// Unlike the y axis, distinct x values get no 10% padding. The first and last
-				// points sit on the plot edges.
-				if(xmin != xmax)
+				// points sit on the plot edges. With no x value, the axis is left alone.
+				if(xmin < xmax)
 				{
 					// Same ordering rule as the y axis, so MaxValue never drops to or below
 					// MinValue between the two assignments.
@@ -576,7 +582,7 @@ namespace Dratalin.HMI
 						}
 					}
 				}
-				else
+				else if(xmin == xmax)
 				{
 					// All x values are zero, so the axis falls back to -1..1 regardless of the
 					// AutoScale mode.

@@ -87,6 +87,19 @@ public class StripChartTests
         Bitmap dates = RenderBlock(true, DateLabelFormat.Date_mmdd);
         Assert.False(Pixels.Same(numbers, times, xAxisBand));
         Assert.False(Pixels.Same(times, dates, xAxisBand));
+
+        // One value in a one-dimensional array takes the next slot, like a scalar, and so does a
+        // value after the tick counter has wrapped (here: a start read 3 s before the wrap).
+        StripChart chart = NewChart();
+        chart.DateTimeMode = true;
+        chart.AutoScale = AutoScale.Both;
+        chart.Value = new double[] { 5 };
+        chart.Value = new double[] { 7 };
+        chart.m_startTicks = System.Environment.TickCount + 4294967296L - 3000;
+        chart.Value = 9;
+        Pixels.Render(chart);
+        Assert.Equal(4.6, chart.YAxis.MinValue, 6);
+        Assert.Equal(9.4, chart.YAxis.MaxValue, 6);
     }
 
     static Bitmap RenderBlock(bool dateTimeMode, DateLabelFormat format)
@@ -102,6 +115,8 @@ public class StripChartTests
     public void RefusedInputLeavesTheTracesAlone()
     {
         StripChart chart = NewChart();
+        chart.Value = "abc";
+        Assert.True(Pixels.Same(Pixels.Render(NewChart()), Pixels.Render(chart), new Rectangle(0, 0, 400, 300)));
         chart.Value = new double[3, 50];
         Bitmap before = Pixels.Render(chart);
         chart.Value = new double[9, 10];

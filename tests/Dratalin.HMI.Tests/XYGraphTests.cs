@@ -94,6 +94,9 @@ public class XYGraphTests
         XYGraph graph = NewGraph(AutoScale.None);
         graph.ForeColor = Color.Lime;
         graph.MajorGrid.Color = Color.Magenta;
+        // Units of null are drawn as none.
+        graph.XAxis.Units = null;
+        graph.YAxis.Units = null;
         Rectangle top = new Rectangle(150, 0, 100, 12);
         Bitmap plain = Pixels.Render(graph);
         Assert.Equal(0, Pixels.Count(plain, Color.Lime, top));
