@@ -464,6 +464,7 @@ namespace Dratalin.HMI
 				{
 
 					// determine the fill color from the enabled state
+					brush.Dispose();
 					if(this.Enabled == true)
 					{
 						brush = new SolidBrush(Color.White);
@@ -482,20 +483,24 @@ namespace Dratalin.HMI
 					g.DrawLine(pen, cb.X, cb.Y, cb.Right, cb.Y);
 					g.DrawLine(pen, cb.X, cb.Y, cb.X, cb.Bottom);
 				
+					pen.Dispose();
 					pen = new Pen(Color.WhiteSmoke);
 					g.DrawLine(pen, cb.X+1, cb.Bottom, cb.Right, cb.Bottom);
 					g.DrawLine(pen, cb.Right, cb.Y+1, cb.Right, cb.Bottom);
 
 
+					pen.Dispose();
 					pen = new Pen(SystemColors.ControlDarkDark);
 					g.DrawLine(pen, cb.X+1, cb.Y+1, cb.Right-1, cb.Y+1);
 					g.DrawLine(pen, cb.X+1, cb.Y+1, cb.X+1, cb.Bottom-1);
 
+					pen.Dispose();
 					pen = new Pen(SystemColors.ControlLight);
 					g.DrawLine(pen, cb.X+2, cb.Bottom-1, cb.Right-1, cb.Bottom-1);
 					g.DrawLine(pen, cb.Right-1, cb.Y+2, cb.Right-1, cb.Bottom-1);
 
 					// now get the pen to use for drawing the cross
+					pen.Dispose();
 					if(this.Enabled == true)
 						pen = new Pen(this.ForeColor);
 					else
@@ -516,6 +521,7 @@ namespace Dratalin.HMI
 							case CheckState.Indeterminate:
 								// Indeterminate draws the same cross in gray, ignoring ForeColor
 								// and the Enabled state.
+								pen.Dispose();
 								pen = new Pen(Color.Gray);
 								g.DrawLine(pen, cb.X+2, cb.Y+3, cb.Right-3, cb.Bottom-3);
 								g.DrawLine(pen, cb.X+3, cb.Y+3, cb.Right-2, cb.Bottom-3);
@@ -539,6 +545,7 @@ namespace Dratalin.HMI
 								g.DrawLine(pen, cb.Right-4, cb.Y+3, cb.X+2, cb.Bottom-3);
 								break;
 							case CheckState.Indeterminate:
+								pen.Dispose();
 								pen = new Pen(Color.Gray);
 								g.DrawLine(pen, cb.X+2, cb.Y+3, cb.Right-4, cb.Bottom-3);
 								g.DrawLine(pen, cb.X+3, cb.Y+3, cb.Right-3, cb.Bottom-3);
@@ -556,6 +563,7 @@ namespace Dratalin.HMI
 				}
 					
 				// see what color to use for our label
+				brush.Dispose();
 				if(this.Enabled == true)
 					brush = new SolidBrush(this.ForeColor);
 				else
@@ -583,6 +591,7 @@ namespace Dratalin.HMI
 			finally
 			{
 				if(brush != null)	{	brush.Dispose();	}
+				if(pen != null)	{	pen.Dispose();	}
 			}
 		}
 
@@ -596,6 +605,7 @@ namespace Dratalin.HMI
 			Pen pen = new Pen(Color.Black);
 			pen.DashStyle = DashStyle.Dot;
 			g.DrawRectangle(pen, r);
+			pen.Dispose();
 		}
 
 		protected int ColorToWin32(Color clr)

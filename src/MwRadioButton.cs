@@ -380,9 +380,7 @@ namespace Dratalin.HMI
 		
 			try
 			{
-				// Any conversion failure leaves Checked unchanged.
-				bool b = Convert.ToBoolean(e);
-				Checked = b;
+				Checked = true;
 			}
 			catch //just let pass
 			{
@@ -476,6 +474,7 @@ namespace Dratalin.HMI
 					else 
 					{				
 						//// draw left circle
+						sb.Dispose();
 						if(this.Enabled)
 							sb = new SolidBrush(Color.White);
 						else 
@@ -486,9 +485,11 @@ namespace Dratalin.HMI
 						g.FillEllipse(sb, circle);
 						p = new Pen(this.ForeColor);
 						g.DrawEllipse(p, circle);
+						p.Dispose();
 						//// draw dot
 						if (m_Checked)
 						{
+							sb.Dispose();
 							sb = new SolidBrush(this.ForeColor);
 							// The dot is 4 pixels smaller on each side than the circle, so very
 							// small heights leave no visible dot.
@@ -499,6 +500,7 @@ namespace Dratalin.HMI
 					}
 
 					//// draw label
+					sb.Dispose();
 					if (this.Enabled)
 						sb = new SolidBrush(this.ForeColor);
 					else 
@@ -522,7 +524,7 @@ namespace Dratalin.HMI
 			}
 			finally
 			{
-				// Only the last brush assigned to sb is disposed here.
+				// Each earlier brush was disposed before sb was reassigned.
 				if (sb!=null) sb.Dispose();
 			}
 		}
@@ -542,6 +544,7 @@ namespace Dratalin.HMI
 			Pen p = new Pen(Color.Black);
 			p.DashStyle = DashStyle.Dot;
 			g.DrawRectangle(p, r);
+			p.Dispose();
 		}
 
 		protected int ColorToWin32(Color clr)

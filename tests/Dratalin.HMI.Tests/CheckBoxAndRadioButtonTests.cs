@@ -71,6 +71,11 @@ public class MwRadioButtonTests
         Pixels.Click(buttons[2]);
         Assert.Equal(new[] { false, false, true }, new[] { buttons[0].Checked, buttons[1].Checked, buttons[2].Checked });
         Assert.Equal(new[] { 2, 2, 1 }, changes);
+
+        // Check checks the button, and its siblings are unchecked.
+        buttons[0].Check(System.EventArgs.Empty);
+        Assert.True(buttons[0].Checked);
+        Assert.False(buttons[2].Checked);
     }
 
     [Fact]
