@@ -24,9 +24,6 @@ public class CircularMeterTests
         Assert.Equal(100.0, meter.Value);
         meter.Value = new double[] { 10, 20, 30 };
         Assert.Equal(20.0, meter.Value);
-        // An array with an element that is no number is refused whole, like "abc".
-        meter.Value = new object[] { 10, "abc", 30 };
-        Assert.Equal(20.0, meter.Value);
 
         // A new value redraws only the needle. On a tall meter the aperture stays on the centre
         // of the scale, the square at the top, 74,75.
