@@ -1333,10 +1333,10 @@ namespace Dratalin.HMI
                 float deltaValue = (float)(xAxisRectangle.Width / (m_displaySize - 1.0));
                 // Pixels between major ticks: MajorTickCount ticks make MajorTickCount + 1
                 // spacings, so 4 ticks on 500 px give 100 px.
-                float ticksPerAxis = (float)xAxisRectangle.Width / (m_xAxis.MajorTickCount + 1);
+                float majorTickSpacing = (float)xAxisRectangle.Width / (m_xAxis.MajorTickCount + 1);
 
                 // Samples per major tick: 100 / 5 = 20.
-                float valuePerAxis = (ticksPerAxis / deltaValue);
+                float samplesPerMajorTick = (majorTickSpacing / deltaValue);
 
                 int displayDataCount = this.m_displayBuffer.Length / m_plotCount;
 
@@ -1377,17 +1377,17 @@ namespace Dratalin.HMI
 
                     while (current > xAxisRectangle.Left - 1)
                     {
-                        current -= ticksPerAxis;
+                        current -= majorTickSpacing;
                         if (m_DateTimeMode == false)
                         {
                             // Labels are in x-axis units. Samples are multiplied by m_stepSize, or
                             // in date-time mode divided by it to give seconds, so 20 samples at
                             // m_stepSize 2 are 10 s.
-                            counter -= (((float)m_stepSize) * valuePerAxis);
+                            counter -= (((float)m_stepSize) * samplesPerMajorTick);
                         }
                         else
                         {
-                            counter -= valuePerAxis / m_stepSize;
+                            counter -= samplesPerMajorTick / m_stepSize;
                         }
                     }
 
@@ -1396,11 +1396,11 @@ namespace Dratalin.HMI
                     // Hashtable keys are the label text, and Add throws on a repeated key. In
                     // date-time mode such a throw, or one from AddSeconds going out of range,
                     // lands in the catch, which stores the tick under a prefixed numeric key.
-                    while (((newCurrent = newCurrent + ticksPerAxis) < xAxisRectangle.Right + 1))
+                    while (((newCurrent = newCurrent + majorTickSpacing) < xAxisRectangle.Right + 1))
                     {
                         if (m_DateTimeMode == false)
                         {
-                            counter += (((float)m_stepSize) * valuePerAxis);
+                            counter += (((float)m_stepSize) * samplesPerMajorTick);
                             str = string.Format(labelFormat, counter);
                             labelHash.Add(str, newCurrent);
                         }
@@ -1408,7 +1408,7 @@ namespace Dratalin.HMI
                         {
                             try
                             {
-                                counter += valuePerAxis / m_stepSize;
+                                counter += samplesPerMajorTick / m_stepSize;
                                 DateTime t = startTimeForDisplay.AddSeconds(counter);
                                 str = t.ToString(m_strDateTimeFormat);
                                 labelHash.Add(str, newCurrent);
@@ -1474,11 +1474,11 @@ namespace Dratalin.HMI
                         }
                     }
 
-                    while (((newCurrent = newCurrent + ticksPerAxis) <= xAxisRectangle.Right + 1))
+                    while (((newCurrent = newCurrent + majorTickSpacing) <= xAxisRectangle.Right + 1))
                     {
                         if (m_DateTimeMode == false)
                         {
-                            counter += (((float)m_stepSize) * valuePerAxis);
+                            counter += (((float)m_stepSize) * samplesPerMajorTick);
 
                             // Ticks left of the visible edge still advance the counter but get no
                             // label.
@@ -1492,7 +1492,7 @@ namespace Dratalin.HMI
                         {
                             try
                             {
-                                counter += valuePerAxis / m_stepSize;
+                                counter += samplesPerMajorTick / m_stepSize;
 
                                 if ((int)Math.Round(newCurrent) >= xAxisRectangle.Left)
                                 {
@@ -1517,7 +1517,7 @@ namespace Dratalin.HMI
 
                 // Minor spacing is the major spacing split into MinorTickCount + 1 parts, e.g. 100
                 // px / 5 = 20 px.
-                deltaValueMinor = ticksPerAxis / (m_xAxis.MinorTickCount + 1);
+                deltaValueMinor = majorTickSpacing / (m_xAxis.MinorTickCount + 1);
   
                 float minorTickPosition;
 
@@ -1535,7 +1535,7 @@ namespace Dratalin.HMI
                 // This starts one major interval left of the leftmost label so the partial
                 // interval before it gets minor ticks. Only those at or right of the edge are
                 // kept.
-                minorTickPosition -= ticksPerAxis;
+                minorTickPosition -= majorTickSpacing;
 
                 for (int i = 0; i <= m_xAxis.MinorTickCount; i++)
                 {
@@ -1670,12 +1670,10 @@ namespace Dratalin.HMI
             {
                 m_bScaling = true;
 
-                // maxVal starts at double.MaxValue and only ever takes Math.Min, so it ends as the
-                // smallest visible value; minVal ends as the largest. The range and margins below
-                // follow that reading, e.g. values 10..20 give range 10, MaxValue 21 and MinValue
-                // 9.
-                double maxVal = double.MaxValue;
-                double minVal = double.MinValue;
+                // minVal and maxVal end as the smallest and largest visible values, e.g. values
+                // 10..20 give range 10, MaxValue 21 and MinValue 9.
+                double minVal = double.MaxValue;
+                double maxVal = double.MinValue;
 
                 // History mode scales over the whole snapshot, not only the window, so the scale
                 // stays fixed while scrolling.
@@ -1687,8 +1685,8 @@ namespace Dratalin.HMI
                         {
                             for (int i = 0; i < m_pointsInBuffer; i++)
                             {
-                                maxVal = Math.Min(m_historyBuffer[plot, i], maxVal);
-                                minVal = Math.Max(m_historyBuffer[plot, i], minVal);
+                                minVal = Math.Min(m_historyBuffer[plot, i], minVal);
+                                maxVal = Math.Max(m_historyBuffer[plot, i], maxVal);
                             }
                         }
                     }
@@ -1703,14 +1701,14 @@ namespace Dratalin.HMI
                         {
                             for (int i = 0; i < displayDataCount; i++)
                             {
-                                maxVal = Math.Min(m_displayBuffer[plot, i], maxVal);
-                                minVal = Math.Max(m_displayBuffer[plot, i], minVal);
+                                minVal = Math.Min(m_displayBuffer[plot, i], minVal);
+                                maxVal = Math.Max(m_displayBuffer[plot, i], maxVal);
                             }
                         }
                     }
                 }
 
-                double range = minVal - maxVal;
+                double range = maxVal - minVal;
 
                 // A flat trace at 0 gets a fixed span of -1..1. Any other flat value gets a margin
                 // of 10 % of the value's size, e.g. 50 gives 45..55 and -50 gives -55..-45.
@@ -1718,17 +1716,17 @@ namespace Dratalin.HMI
                 {
                     if ((m_autoScale == AutoScale.Max) || (m_autoScale == AutoScale.Both))
                     {
-                        m_yAxis.MaxValue = minVal + 0.1 * range;
+                        m_yAxis.MaxValue = maxVal + 0.1 * range;
                     }
 
                     if ((m_autoScale == AutoScale.Min) || (m_autoScale == AutoScale.Both))
                     {
-                        m_yAxis.MinValue = maxVal - 0.1 * range;
+                        m_yAxis.MinValue = minVal - 0.1 * range;
                     }
                 }
                 else
                 {
-                    if (Math.Abs(minVal) == 0)
+                    if (Math.Abs(maxVal) == 0)
                     {
                         m_yAxis.MaxValue = 1;
                         m_yAxis.MinValue = -1;
@@ -1737,12 +1735,12 @@ namespace Dratalin.HMI
                     {
                         if ((m_autoScale == AutoScale.Max) || (m_autoScale == AutoScale.Both))
                         {
-                            m_yAxis.MaxValue = minVal + 0.1 * Math.Abs(minVal);
+                            m_yAxis.MaxValue = maxVal + 0.1 * Math.Abs(maxVal);
                         }
 
                         if ((m_autoScale == AutoScale.Min) || (m_autoScale == AutoScale.Both))
                         {
-                            m_yAxis.MinValue = maxVal - 0.1 * Math.Abs(maxVal);
+                            m_yAxis.MinValue = minVal - 0.1 * Math.Abs(minVal);
                         }
                     }
                 }
