@@ -300,29 +300,29 @@ namespace Dratalin.HMI
 		{
 			// The first half of the array holds the outer arc, traced forward. The second half
 			// holds the inner arc, traced backward, so the points form one closed outline without
-			// crossing. Points must be at least 2, or d1 divides by zero.
+			// crossing. Points must be at least 2, or angleStep divides by zero.
 			Point[] pts = new Point[points*2];
 			// The step is chosen so that the last outer point lands exactly on startAngle +
 			// sweepAngle.
-			double d1 = sweepAngle / (points-1);
+			double angleStep = sweepAngle / (points-1);
 			const double piover180 = Math.PI / 180.0;
-			double startThickness = startAngle;
+			double angle = startAngle;
 			for( int i=0 ; i<points ; i++ )
 			{
-				pts[i].X = (int) ( center.X +( (Math.Cos(startThickness*piover180)) * radius) );
-				pts[i].Y = (int) ( center.Y + ( (Math.Sin(startThickness*piover180))*radius ) );
-				startThickness+=d1;
+				pts[i].X = (int) ( center.X +( (Math.Cos(angle*piover180)) * radius) );
+				pts[i].Y = (int) ( center.Y + ( (Math.Sin(angle*piover180))*radius ) );
+				angle+=angleStep;
 			}
 			// The inner arc starts at the far end so that it joins the last outer point.
-			startThickness = startAngle + (sweepAngle);
+			angle = startAngle + (sweepAngle);
 			// The band's thickness comes from shrinking the radius, so width must not exceed
 			// radius.
 			radius -= width;
 			for( int i=points ; i<2*points; i++ )
 			{
-				pts[i].X = (int) ( center.X +( (Math.Cos(startThickness*piover180)) * radius) );
-				pts[i].Y = (int) ( center.Y + ( (Math.Sin(startThickness*piover180))*radius ) );
-				startThickness-=d1;
+				pts[i].X = (int) ( center.X +( (Math.Cos(angle*piover180)) * radius) );
+				pts[i].Y = (int) ( center.Y + ( (Math.Sin(angle*piover180))*radius ) );
+				angle-=angleStep;
 			}
 			g.FillPolygon(brush,pts);
 		}

@@ -479,9 +479,9 @@ namespace Dratalin.HMI
 		protected virtual void DrawLeft(Graphics g, Rectangle rc)
 		{
 			int i;
-			int a = m_majorTickCount+1;
-			int b = m_minorTickCount+1;
-			int c = b * a;
+			int majTickCount = m_majorTickCount+1;
+			int minTickCount = m_minorTickCount+1;
+			int numTicks = minTickCount * majTickCount;
 
 			//
 			// resize our label width to make room for axis label
@@ -504,15 +504,15 @@ namespace Dratalin.HMI
 			// Set up minor-minor count tick marks
 			//
 			float f = (float)rc.Top;
-			float inc = (float)(rc.Bottom-rc.Top)/(float)c;
+			float inc = (float)(rc.Bottom-rc.Top)/(float)numTicks;
 			float x1	= rc.X+w+fPad;
 			float x2	= (float)x1+h/2;
 			Pen p1 = new Pen(m_minorTickColor);
 
-			// Sized c+1, but the loop fills only indexes 0..c-1, so the last slot keeps 0 rather
-			// than the bottom edge.
-			m_minorTickYValues = new float[c+1];
-			for(i=0; i<c; i++)
+			// Sized numTicks+1, but the loop fills only indexes 0..numTicks-1, so the last slot
+			// keeps 0 rather than the bottom edge.
+			m_minorTickYValues = new float[numTicks+1];
+			for(i=0; i<numTicks; i++)
 			{
 				m_minorTickYValues[i] = f;
 				g.DrawLine(p1, (int)x1, (int)f, (int)x2, (int)f);
@@ -522,16 +522,16 @@ namespace Dratalin.HMI
 			//
 			// Set up major tick marks
 			//
-			inc = (float)(rc.Bottom-rc.Top)/(float)a;
+			inc = (float)(rc.Bottom-rc.Top)/(float)majTickCount;
 			f = (float)rc.Top;
 			x1	= (float)rc.X+w+fPad;
 			x2	= x1+(float)h-(float)1;
 			Pen p2 = new Pen(m_majorTickColor);
 
-			// Holds a+1 positions from top to bottom, including both ends, for other code reading
-			// MajorTickYValues.
-			m_majorTickYValues = new float[a+1];
-			for(i=0; i<=a; i++)
+			// Holds majTickCount+1 positions from top to bottom, including both ends, for other
+			// code reading MajorTickYValues.
+			m_majorTickYValues = new float[majTickCount+1];
+			for(i=0; i<=majTickCount; i++)
 			{
 				m_majorTickYValues[i] = f;
 				g.DrawLine(p2, (int)x1, (int)f, (int)x2, (int)f);
@@ -550,7 +550,7 @@ namespace Dratalin.HMI
 			x1	= rc.X+fPad;
 			SolidBrush b1 = new SolidBrush(m_tickLabelColor);
 
-			for(i=0; i<=a; i++)
+			for(i=0; i<=majTickCount; i++)
 			{
 				TickLabel tl	 = (TickLabel)m_labels[(int)i];
 				string label = tl.Label;
@@ -641,9 +641,9 @@ namespace Dratalin.HMI
 			}
 			{
 				int i;
-				int a = m_majorTickCount+1;
-				int b = m_minorTickCount+1;
-				int c = b * a;
+				int majTickCount = m_majorTickCount+1;
+				int minTickCount = m_minorTickCount+1;
+				int numTicks = minTickCount * majTickCount;
 
 				//
 				// Calculate sizes based on valid tick counts
@@ -656,15 +656,15 @@ namespace Dratalin.HMI
 				//
 				// Set up minor-minor count tick marks
 				//
-				float inc = (float)(rc.Right-rc.Left)/(float)c;
+				float inc = (float)(rc.Right-rc.Left)/(float)numTicks;
 				float x	= (float)rc.X; 
 				float y1	= (float)rc.Y+(float)h;//v2.0.2
 				float y2	= y1-(float)h/(float)2;
-				m_minorTickXValues = new float[c+1];
+				m_minorTickXValues = new float[numTicks+1];
 				Pen p1 = new Pen(m_minorTickColor);
 				// As in DrawLeft, the final minor slot at the right edge is left unset and
 				// undrawn.
-				for(i=0; i<c; i++)
+				for(i=0; i<numTicks; i++)
 				{
 					m_minorTickXValues[i] = x;
 					g.DrawLine(p1, (int)x, (int)y1, (int)x, (int)y2);
@@ -677,10 +677,10 @@ namespace Dratalin.HMI
 				x		= (float)rc.X;
 				y1		= (float)rc.Y+(float)h;//v2.0.2
 				y2		= (float)rc.Y+1;
-				inc		= (float)(rc.Right-rc.Left)/(float)a;
-				m_majorTickXValues = new float[a+1];
+				inc		= (float)(rc.Right-rc.Left)/(float)majTickCount;
+				m_majorTickXValues = new float[majTickCount+1];
 				Pen p2 = new Pen(m_majorTickColor);
-				for(i=0; i<=a; i++)
+				for(i=0; i<=majTickCount; i++)
 				{
 					m_majorTickXValues[i] = x;
 					g.DrawLine(p2, (int)x, (int)y1, (int)x, (int)y2);
@@ -697,7 +697,7 @@ namespace Dratalin.HMI
 				SolidBrush b1 = new SolidBrush(m_tickLabelColor); 
 				// The label rectangle starts half a label width left of the tick, so the text
 				// centres on it. The first and last labels are nudged back toward rc.
-				for(i=0; i<=a; i++)//v1.3.1 should be ==a to draw last one
+				for(i=0; i<=majTickCount; i++)//v1.3.1 should be ==majTickCount to draw last one
 				{
 					TickLabel tl	 = (TickLabel)m_labels[(int)i];
 					string label = tl.Label;
@@ -752,11 +752,11 @@ namespace Dratalin.HMI
 		protected virtual void DrawCustomBottom(Graphics g, Rectangle rc)
 		{
 			int i;
-			// Here a is the major count itself, not plus one. The arithmetic below adds the 1
-			// explicitly, giving the same a+1 spans as DrawBottom.
-			int a = m_majorTickCount;
-			int b = m_minorTickCount+1;
-			int c = b * (a+1);
+			// Here majorTickCount is the major count itself, not plus one. The arithmetic below
+			// adds the 1 explicitly, giving the same majorTickCount+1 spans as DrawBottom.
+			int majorTickCount = m_majorTickCount;
+			int minTickCount = m_minorTickCount+1;
+			int numTicks = minTickCount * (majorTickCount+1);
 
 			//
 			// Calculate sizes based on valid tick counts
@@ -767,14 +767,15 @@ namespace Dratalin.HMI
 			//
 			// Set up minor-minor count tick marks
 			//
-			float inc = (float)(rc.Right-rc.Left)/(float)c;
+			float inc = (float)(rc.Right-rc.Left)/(float)numTicks;
 			float x	=	(float)rc.X; 
 			float y1	= (float)rc.Y+(float)h;//v2.0.2
 			float y2	= y1-(float)h/(float)2;
-			m_minorTickXValues = new float[c+1];
+			m_minorTickXValues = new float[numTicks+1];
 			Pen p1 = new Pen(m_minorTickColor);
-			// Unlike DrawBottom, this loop includes c and so also draws the right-edge minor tick.
-			for(i=0; i<=c; i++)
+			// Unlike DrawBottom, this loop includes numTicks and so also draws the right-edge minor
+			// tick.
+			for(i=0; i<=numTicks; i++)
 			{
 				m_minorTickXValues[i] = x;
 				g.DrawLine(p1, (int)x, (int)y1, (int)x, (int)y2);
@@ -787,10 +788,10 @@ namespace Dratalin.HMI
 			x		=	(float)rc.X;
 			y1		= (float)rc.Y+(float)h;//v2.0.2
 			y2		= (float)rc.Y+1;
-			inc		= (float)(rc.Right-rc.Left)/(float)(a+1);
-			m_majorTickXValues = new float[a+2];
+			inc		= (float)(rc.Right-rc.Left)/(float)(majorTickCount+1);
+			m_majorTickXValues = new float[majorTickCount+2];
 			Pen p2 = new Pen(m_majorTickColor);
-			for(i=0; i<=(a+1); i++)
+			for(i=0; i<=(majorTickCount+1); i++)
 			{
 				m_majorTickXValues[i] = x;
 				g.DrawLine(p2, (int)x, (int)y1, (int)x, (int)y2);
@@ -804,11 +805,11 @@ namespace Dratalin.HMI
 			//
 			float y		= (float)rc.Bottom-h;
 			x			= (float)rc.X-w/2;
-			// Shifting by half a span centres labels between major ticks. Only a+1 labels are
-			// drawn, one per span, so the last label entry is not used.
+			// Shifting by half a span centres labels between major ticks. Only majorTickCount+1
+			// labels are drawn, one per span, so the last label entry is not used.
 			x			+= inc/(float)2;
 			SolidBrush b1 = new SolidBrush(m_tickLabelColor); 
-			for(i=0; i<=a; i++)//v1.3.1 should be ==a to draw last one
+			for(i=0; i<=majorTickCount; i++)//v1.3.1 should be ==majorTickCount to draw last one
 			{
 				TickLabel tl	 = (TickLabel)m_labels[(int)i];
 				string label =	tl.Label;

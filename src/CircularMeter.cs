@@ -287,9 +287,9 @@ namespace Dratalin.HMI
 							// Average all values
 							int numpts = valArray.Length;
 							double sum = 0;
-							for (int xx = 0; xx < numpts; xx++) {
+							for (int i = 0; i < numpts; i++) {
 								try {
-									sum += (double)Convert.ChangeType(valArray.GetValue(xx), TypeCode.Double);
+									sum += (double)Convert.ChangeType(valArray.GetValue(i), TypeCode.Double);
 								}
 								catch {
 									// Like a value that can't be converted, the array is refused whole.

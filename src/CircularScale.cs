@@ -499,9 +499,9 @@ namespace Dratalin.HMI
             }
 
             // The centre and rectangle computed here are never drawn.
-            System.Drawing.Point m_centerPoint = Point.Empty;
-            m_centerPoint.X = rc.X + (rc.Width / 2);
-            m_centerPoint.Y = rc.Y + (rc.Height / 2);
+            System.Drawing.Point centerPoint = Point.Empty;
+            centerPoint.X = rc.X + (rc.Width / 2);
+            centerPoint.Y = rc.Y + (rc.Height / 2);
 
             Rectangle rcLabel = Rectangle.Empty;
         }

@@ -617,11 +617,11 @@ namespace Dratalin.HMI
 				{
 					string strFormat = string.Format("0:f{0}", m_labelPrecision);
 					// Builds a format string such as "{0:f1}" when the precision is 1.
-					string strFormat1 = "{" + strFormat + "}";
+					string formatString = "{" + strFormat + "}";
 					m_labels.Clear();
-					string dblastring = string.Format(strFormat1, m_minValue);
+					string label = string.Format(formatString, m_minValue);
 					//first label - min
-					m_labels.Add(new TickLabel((double)m_minValue, dblastring));
+					m_labels.Add(new TickLabel((double)m_minValue, label));
 					//major ticks
 					for(int i = 1; i <= m_majorTickCount; i++)
 					{
@@ -630,12 +630,12 @@ namespace Dratalin.HMI
 						// 0, 2, 4, 6, 8, 10.
 						double tickValue = (double)((decimal)i*((m_maxValue-m_minValue)/(decimal)(m_majorTickCount+1)));
 						tickValue += (double)m_minValue;
-						dblastring = string.Format(strFormat1, tickValue);
-						m_labels.Add(new TickLabel(tickValue, dblastring));
+						label = string.Format(formatString, tickValue);
+						m_labels.Add(new TickLabel(tickValue, label));
 					}
 					//last label - max
-					dblastring = string.Format(strFormat1, m_maxValue);
-					m_labels.Add(new TickLabel((double)m_maxValue, dblastring));
+					label = string.Format(formatString, m_maxValue);
+					m_labels.Add(new TickLabel((double)m_maxValue, label));
 				}
 			}
 		}

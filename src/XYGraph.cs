@@ -126,17 +126,17 @@ namespace Dratalin.HMI
 					Type objType = value.GetType();
 					if(objType.IsArray)
 					{
-						Array ah = value as System.Array;
-						int rank = ah.Rank;
+						Array arrayData = value as System.Array;
+						int rank = arrayData.Rank;
 						if(rank == 1)
 						{
-							int els = ah.Length;
-							m_xValues = new double[els];
-							for(int i=0;i<els;i++)
+							int length = arrayData.Length;
+							m_xValues = new double[length];
+							for(int i=0;i<length;i++)
 							{
 								try
 								{
-									m_xValues[i] = (double)Convert.ChangeType(ah.GetValue(i),TypeCode.Double, null);
+									m_xValues[i] = (double)Convert.ChangeType(arrayData.GetValue(i),TypeCode.Double, null);
 								}
 								catch(Exception ex)
 								{
@@ -185,18 +185,18 @@ namespace Dratalin.HMI
 					Type objType = value.GetType();
 					if(objType.IsArray)
 					{
-						Array ah = value as System.Array;
-						int rank = ah.Rank;
+						Array arrayData = value as System.Array;
+						int rank = arrayData.Rank;
 						if(!m_exceptionNotification.Flag)
 						{
 							if(rank == 2)
 							{
 								// Rows beyond the eighth are ignored because only eight Graph
 								// slots exist.
-								m_plotCount = Math.Min(ah.GetLength(0), 8);
+								m_plotCount = Math.Min(arrayData.GetLength(0), 8);
 								// Points per series is the column count. Example: a 3x100 array
 								// gives 100 points for each of 3 series.
-								m_numberOfPoints = ah.GetLength(1);
+								m_numberOfPoints = arrayData.GetLength(1);
 								for(int j=0;j<m_plotCount;j++)
 								{
 									m_yValues[j].Size = m_numberOfPoints;
@@ -204,7 +204,7 @@ namespace Dratalin.HMI
 									{
 										try
 										{
-											m_yValues[j].Y[i] = (double)Convert.ChangeType(ah.GetValue(j,i),TypeCode.Double, null);
+											m_yValues[j].Y[i] = (double)Convert.ChangeType(arrayData.GetValue(j,i),TypeCode.Double, null);
 										}
 										catch(Exception ex)
 										{
@@ -220,13 +220,13 @@ namespace Dratalin.HMI
 							else if(rank == 1)
 							{
 								m_plotCount = 1;
-								m_numberOfPoints = ah.Length;
+								m_numberOfPoints = arrayData.Length;
 								m_yValues[0].Size = m_numberOfPoints;
 								for(int i=0;i<m_numberOfPoints;i++)
 								{
 									try
 									{
-										m_yValues[0].Y[i] = (double)Convert.ChangeType(ah.GetValue(i),TypeCode.Double, null);
+										m_yValues[0].Y[i] = (double)Convert.ChangeType(arrayData.GetValue(i),TypeCode.Double, null);
 									}
 									catch(Exception ex)
 									{
@@ -268,16 +268,16 @@ namespace Dratalin.HMI
 					Type objType = value.GetType();
 					if(objType.IsArray)
 					{
-						Array ah = value as System.Array;
-						int rank = ah.Rank;
+						Array arrayData = value as System.Array;
+						int rank = arrayData.Rank;
 						if(!m_exceptionNotification.Flag)
 						{
 							if(rank == 2)
 							{
 								// Row 0 holds the x values and each further row is one series.
 								// Example: 9 rows give 8 series, and extra rows are dropped.
-								m_plotCount = Math.Min(ah.GetLength(0)-1, 8);
-								m_numberOfPoints = ah.GetLength(1);
+								m_plotCount = Math.Min(arrayData.GetLength(0)-1, 8);
+								m_numberOfPoints = arrayData.GetLength(1);
 								m_xValues = new double[m_numberOfPoints];
 								for(int i=0;i<m_plotCount;i++)
 								{
@@ -287,10 +287,10 @@ namespace Dratalin.HMI
 								{
 									try
 									{
-										m_xValues[i] = (double)Convert.ChangeType(ah.GetValue(0,i),TypeCode.Double, null);
+										m_xValues[i] = (double)Convert.ChangeType(arrayData.GetValue(0,i),TypeCode.Double, null);
 										for(int j=0;j<m_plotCount;j++)
 										{
-											m_yValues[j].Y[i] = (double)Convert.ChangeType(ah.GetValue(j+1,i),TypeCode.Double, null);
+											m_yValues[j].Y[i] = (double)Convert.ChangeType(arrayData.GetValue(j+1,i),TypeCode.Double, null);
 										}
 									}
 									catch(Exception ex)
@@ -373,9 +373,9 @@ namespace Dratalin.HMI
 		{
 			Rectangle rect = PlotRectangle;
 			Region oldRegion = g.Clip;
-			Rectangle newRegion = rect;
+			Rectangle plotClip = rect;
 			GenerateDesignTimeData();
-			g.SetClip(newRegion);
+			g.SetClip(plotClip);
 			Rectangle plotRectangle = m_plotRectangle;
 			// Shrunk by 2 px so the fill and grids sit inside the border drawn later.
 			plotRectangle.Inflate(-2,-2);
@@ -409,7 +409,7 @@ namespace Dratalin.HMI
 							Color outlineColor = m_yValues[c].Color;
 							float x1 = startX;
 							float y1 = startY;
-							using (Pen penStyle = new Pen(outlineColor))
+							using (Pen pen = new Pen(outlineColor))
 							{
 								for(j=1;j<number;j++)
 								{
@@ -419,7 +419,7 @@ namespace Dratalin.HMI
 									x1 = rect.X + xScale*((float)m_xValues[j]-(float)m_xAxis.MinValue);
 									y1 = rect.Bottom - yScale*((float)m_yValues[c].Y[j]-(float)m_yAxis.MinValue);
 									Point pt2 = new Point((int)x1,(int)y1);
-									g.DrawLine(penStyle,pt1.X,pt1.Y,pt2.X,pt2.Y);
+									g.DrawLine(pen,pt1.X,pt1.Y,pt2.X,pt2.Y);
 								}
 							}
 						}
@@ -427,10 +427,10 @@ namespace Dratalin.HMI
 				}
 			}
 			// Restore the unshrunk clip so the full border rectangle can be drawn.
-			g.SetClip(newRegion);
-			Pen borderStyle = new Pen(XAxis.TickLabelColor);
-			g.DrawRectangle(borderStyle, plotRectangle);
-			borderStyle.Dispose();
+			g.SetClip(plotClip);
+			Pen borderPen = new Pen(XAxis.TickLabelColor);
+			g.DrawRectangle(borderPen, plotRectangle);
+			borderPen.Dispose();
 			// Restore the caller's clip so later drawing is not limited to the plot.
 			g.Clip = oldRegion;
 			oldRegion.Dispose();
