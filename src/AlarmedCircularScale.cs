@@ -202,7 +202,6 @@ namespace Dratalin.HMI
 			// As in CircularScale, labels not built for the current tick count are not drawn.
 			if( m_defaultLabels.Count == m_majorTickCount )
 			{
-				float radius1 = (float) radius;
 				Rectangle rcText = Rectangle.Empty ;
 				float intervalAngle = m_range / (m_majorTickCount - 1) ;
 				float currentAngle = m_minAngle ;
@@ -219,7 +218,7 @@ namespace Dratalin.HMI
 					// Each label is pulled inward by half the gap between the widest label and
 					// this one. Narrower labels therefore sit closer to the ticks, and all labels
 					// keep a common outer edge.
-					p1 = CalculatePointOnScale( radius1 - ((textWidth - sizeMax.Width)/2), currentAngle, centerPoint ) ;
+					p1 = CalculatePointOnScale( radius - ((textWidth - sizeMax.Width)/2), currentAngle, centerPoint ) ;
 					rcText.X = (int) ( p1.X - sizeMax.Width/2 );
 					rcText.Y = (int) ( p1.Y - sizeMax.Height/2 );
 					rcText.Width = (int) sizeMax.Width;
@@ -258,7 +257,7 @@ namespace Dratalin.HMI
 				// the dial and with the minor tick density. This keeps wide bands smooth. With a
 				// fraction of 0.25, 7 major ticks and 4 minor ticks, the result is max(11, 25,
 				// 1*4) = 25 points.
-				int points = (int) Math.Max( Math.Max( 11f, 100f * lowFraction ), (float) (majorTicks * m_minorTickCount) );
+				int points = (int) Math.Max( Math.Max( 11f, 100f * lowFraction ), majorTicks * m_minorTickCount );
 				FillArc( g, brush, centerPoint, m_minAngle, sweepAngle, tickLength, radius, points );
 				brush.Dispose();
 			}

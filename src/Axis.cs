@@ -503,10 +503,10 @@ namespace Dratalin.HMI
 			//
 			// Set up minor-minor count tick marks
 			//
-			float f = (float)rc.Top;
-			float inc = (float)(rc.Bottom-rc.Top)/(float)numTicks;
+			float f = rc.Top;
+			float inc = (float)(rc.Bottom-rc.Top)/numTicks;
 			float x1	= rc.X+w+fPad;
-			float x2	= (float)x1+h/2;
+			float x2	= x1+h/2;
 			Pen p1 = new Pen(m_minorTickColor);
 
 			// Sized numTicks+1, but the loop fills only indexes 0..numTicks-1, so the last slot
@@ -522,10 +522,10 @@ namespace Dratalin.HMI
 			//
 			// Set up major tick marks
 			//
-			inc = (float)(rc.Bottom-rc.Top)/(float)majTickCount;
-			f = (float)rc.Top;
-			x1	= (float)rc.X+w+fPad;
-			x2	= x1+(float)h-(float)1;
+			inc = (float)(rc.Bottom-rc.Top)/majTickCount;
+			f = rc.Top;
+			x1	= rc.X+w+fPad;
+			x2	= x1+h-1;
 			Pen p2 = new Pen(m_majorTickColor);
 
 			// Holds majTickCount+1 positions from top to bottom, including both ends, for other
@@ -541,18 +541,18 @@ namespace Dratalin.HMI
 			// 
 			// draw the axis line
 			//
-			g.DrawLine(p1, (int)x1, (int)rc.Top, (int)x1, (int)rc.Bottom);
+			g.DrawLine(p1, (int)x1, rc.Top, (int)x1, rc.Bottom);
 
 			//
 			// draw our labels
 			//
-			f = (float)rc.Bottom-h/2;
+			f = rc.Bottom-h/2;
 			x1	= rc.X+fPad;
 			SolidBrush b1 = new SolidBrush(m_tickLabelColor);
 
 			for(i=0; i<=majTickCount; i++)
 			{
-				TickLabel tl	 = (TickLabel)m_labels[(int)i];
+				TickLabel tl	 = (TickLabel)m_labels[i];
 				string label = tl.Label;
 				Rectangle rect = new Rectangle((int)x1, (int)f, (int)w, h);
 				rect.Offset(-1, 0);
@@ -656,10 +656,10 @@ namespace Dratalin.HMI
 				//
 				// Set up minor-minor count tick marks
 				//
-				float inc = (float)(rc.Right-rc.Left)/(float)numTicks;
-				float x	= (float)rc.X; 
-				float y1	= (float)rc.Y+(float)h;//v2.0.2
-				float y2	= y1-(float)h/(float)2;
+				float inc = (float)(rc.Right-rc.Left)/numTicks;
+				float x	= rc.X; 
+				float y1	= rc.Y+h;//v2.0.2
+				float y2	= y1-h/2f;
 				m_minorTickXValues = new float[numTicks+1];
 				Pen p1 = new Pen(m_minorTickColor);
 				// As in DrawLeft, the final minor slot at the right edge is left unset and
@@ -674,10 +674,10 @@ namespace Dratalin.HMI
 				//
 				// Set up major tick marks
 				//
-				x		= (float)rc.X;
-				y1		= (float)rc.Y+(float)h;//v2.0.2
-				y2		= (float)rc.Y+1;
-				inc		= (float)(rc.Right-rc.Left)/(float)majTickCount;
+				x		= rc.X;
+				y1		= rc.Y+h;//v2.0.2
+				y2		= rc.Y+1;
+				inc		= (float)(rc.Right-rc.Left)/majTickCount;
 				m_majorTickXValues = new float[majTickCount+1];
 				Pen p2 = new Pen(m_majorTickColor);
 				for(i=0; i<=majTickCount; i++)
@@ -687,19 +687,19 @@ namespace Dratalin.HMI
 					x+=inc;
 				}
 				// Draw line on top by Point is ok
-				g.DrawLine(p1, (int)rc.Left, (int)rc.Top+h, (int)rc.Right, (int)rc.Top+h);
+				g.DrawLine(p1, rc.Left, rc.Top+h, rc.Right, rc.Top+h);
 
 				//
 				// draw our labels
 				//
-				float y		= (float)rc.Bottom-h;
-				x			= (float)rc.X-w/2;
+				float y		= rc.Bottom-h;
+				x			= rc.X-w/2;
 				SolidBrush b1 = new SolidBrush(m_tickLabelColor); 
 				// The label rectangle starts half a label width left of the tick, so the text
 				// centres on it. The first and last labels are nudged back toward rc.
 				for(i=0; i<=majTickCount; i++)//v1.3.1 should be ==majTickCount to draw last one
 				{
-					TickLabel tl	 = (TickLabel)m_labels[(int)i];
+					TickLabel tl	 = (TickLabel)m_labels[i];
 					string label = tl.Label;
 					Rectangle rect = new Rectangle((int)x, (int)y, (int)w, h);
 
@@ -712,7 +712,7 @@ namespace Dratalin.HMI
 					// so the maximum label ends near the right edge.
 					if(rect.Right>rc.Right)
 					{
-						rect.Offset((int)(rc.Right-rect.Right+5), 0);//v2.1.0 added 5
+						rect.Offset(rc.Right-rect.Right+5, 0);//v2.1.0 added 5
 						DrawStringRight(g, b1, rect, label, m_font);//v2.0.1 align last label right
 					}
 					else
@@ -767,10 +767,10 @@ namespace Dratalin.HMI
 			//
 			// Set up minor-minor count tick marks
 			//
-			float inc = (float)(rc.Right-rc.Left)/(float)numTicks;
-			float x	=	(float)rc.X; 
-			float y1	= (float)rc.Y+(float)h;//v2.0.2
-			float y2	= y1-(float)h/(float)2;
+			float inc = (float)(rc.Right-rc.Left)/numTicks;
+			float x	=	rc.X; 
+			float y1	= rc.Y+h;//v2.0.2
+			float y2	= y1-h/2f;
 			m_minorTickXValues = new float[numTicks+1];
 			Pen p1 = new Pen(m_minorTickColor);
 			// Unlike DrawBottom, this loop includes numTicks and so also draws the right-edge minor
@@ -785,10 +785,10 @@ namespace Dratalin.HMI
 			//
 			// Set up major tick marks
 			//
-			x		=	(float)rc.X;
-			y1		= (float)rc.Y+(float)h;//v2.0.2
-			y2		= (float)rc.Y+1;
-			inc		= (float)(rc.Right-rc.Left)/(float)(majorTickCount+1);
+			x		=	rc.X;
+			y1		= rc.Y+h;//v2.0.2
+			y2		= rc.Y+1;
+			inc		= (float)(rc.Right-rc.Left)/(majorTickCount+1);
 			m_majorTickXValues = new float[majorTickCount+2];
 			Pen p2 = new Pen(m_majorTickColor);
 			for(i=0; i<=(majorTickCount+1); i++)
@@ -798,20 +798,20 @@ namespace Dratalin.HMI
 				x+=inc;
 			}
 			// Draw line on top by Point is ok
-			g.DrawLine(p1, (int)rc.Left, (int)rc.Top+h, (int)rc.Right, (int)rc.Top+h);
+			g.DrawLine(p1, rc.Left, rc.Top+h, rc.Right, rc.Top+h);
 
 			//
 			// draw our labels
 			//
-			float y		= (float)rc.Bottom-h;
-			x			= (float)rc.X-w/2;
+			float y		= rc.Bottom-h;
+			x			= rc.X-w/2;
 			// Shifting by half a span centres labels between major ticks. Only majorTickCount+1
 			// labels are drawn, one per span, so the last label entry is not used.
-			x			+= inc/(float)2;
+			x			+= inc/2;
 			SolidBrush b1 = new SolidBrush(m_tickLabelColor); 
 			for(i=0; i<=majorTickCount; i++)//v1.3.1 should be ==majorTickCount to draw last one
 			{
-				TickLabel tl	 = (TickLabel)m_labels[(int)i];
+				TickLabel tl	 = (TickLabel)m_labels[i];
 				string label =	tl.Label;
 				Rectangle rect = new Rectangle((int)x, (int)y, (int)w, h);
 
@@ -860,7 +860,7 @@ namespace Dratalin.HMI
 		{
 			// For min 0, max 10 and 4 majors at precision 1, this yields "0.0", "2.0", "4.0",
 			// "6.0", "8.0" and "10.0".
-			if( (int)m_labelFormat==(int)LabelFormat.Default && m_maxValue>m_minValue)
+			if( m_labelFormat==LabelFormat.Default && m_maxValue>m_minValue)
 			{
 				//val e.g. "0:f1"
 				string val = String.Format("0:f{0}", m_labelPrecision);

@@ -780,14 +780,14 @@ namespace Dratalin.HMI
 			rc.X = clientRectangle.X;
 			// Add 2 for margin
 			if (m_caption.Placement == CaptionPlacement.Top) {
-				rc.Y = (int)clientRectangle.Y;
+				rc.Y = clientRectangle.Y;
 				rc.Offset(0, 1);
 			}
 			else {
 				rc.Y = clientRectangle.Bottom - capHeight;
 				rc.Offset(0, -1);
 			}
-			rc.Width  = (int)clientRectangle.Width;
+			rc.Width  = clientRectangle.Width;
 			rc.Height = capHeight;
 
 			return (rc);
@@ -943,46 +943,46 @@ namespace Dratalin.HMI
 				// The area is divided into a 3x3 grid and the readout fills one cell. Example: 150
 				// by 150 gives 50 by 50 cells, and TopRight starts at X = Left + 100.
 				case DisplayAlignment.TopLeft:
-					m_displayValue.Rectangle.X = (int)rc.Left;
-					m_displayValue.Rectangle.Y = (int)rc.Top;
+					m_displayValue.Rectangle.X = rc.Left;
+					m_displayValue.Rectangle.Y = rc.Top;
 					break;
 				case DisplayAlignment.TopCenter:
-					m_displayValue.Rectangle.X = (int)rc.Left + (int)(rc.Width / 3);
-					m_displayValue.Rectangle.Y = (int)rc.Top;
+					m_displayValue.Rectangle.X = rc.Left + rc.Width / 3;
+					m_displayValue.Rectangle.Y = rc.Top;
 					break;
 				case DisplayAlignment.TopRight:
-					m_displayValue.Rectangle.X = (int)rc.Left + 2 * (int)(rc.Width / 3);
-					m_displayValue.Rectangle.Y = (int)rc.Top;
+					m_displayValue.Rectangle.X = rc.Left + 2 * (rc.Width / 3);
+					m_displayValue.Rectangle.Y = rc.Top;
 					break;
 				case DisplayAlignment.MiddleLeft:
-					m_displayValue.Rectangle.X = (int)rc.Left;
-					m_displayValue.Rectangle.Y = (int)rc.Top + (int)(rc.Height / 3);
+					m_displayValue.Rectangle.X = rc.Left;
+					m_displayValue.Rectangle.Y = rc.Top + rc.Height / 3;
 					break;
 				case DisplayAlignment.MiddleCenter:
-					m_displayValue.Rectangle.X = (int)rc.Left + (int)(rc.Width / 3);
-					m_displayValue.Rectangle.Y = (int)rc.Top + (int)(rc.Height / 3);
+					m_displayValue.Rectangle.X = rc.Left + rc.Width / 3;
+					m_displayValue.Rectangle.Y = rc.Top + rc.Height / 3;
 					break;
 				case DisplayAlignment.MiddleRight:
-					m_displayValue.Rectangle.X = (int)rc.Left + 2 * (int)(rc.Width / 3);
-					m_displayValue.Rectangle.Y = (int)rc.Top + (int)(rc.Height / 3);
+					m_displayValue.Rectangle.X = rc.Left + 2 * (rc.Width / 3);
+					m_displayValue.Rectangle.Y = rc.Top + rc.Height / 3;
 					break;					
 				case DisplayAlignment.BottomLeft:
-					m_displayValue.Rectangle.X = (int)rc.Left;
-					m_displayValue.Rectangle.Y = (int)rc.Top + 2 * (int)(rc.Height / 3);
+					m_displayValue.Rectangle.X = rc.Left;
+					m_displayValue.Rectangle.Y = rc.Top + 2 * (rc.Height / 3);
 					break;
 				case DisplayAlignment.BottomRight:
-					m_displayValue.Rectangle.X = (int)rc.Left + 2 * (int)(rc.Width / 3);
-					m_displayValue.Rectangle.Y = (int)rc.Top + 2 * (int)(rc.Height / 3);
+					m_displayValue.Rectangle.X = rc.Left + 2 * (rc.Width / 3);
+					m_displayValue.Rectangle.Y = rc.Top + 2 * (rc.Height / 3);
 					break;
 				// BottomCenter and any other value use the bottom-middle cell.
 				default:
-					m_displayValue.Rectangle.X = (int)rc.Left + (int)(rc.Width / 3);
-					m_displayValue.Rectangle.Y = (int)rc.Top + 2 * (int)(rc.Height / 3);
+					m_displayValue.Rectangle.X = rc.Left + rc.Width / 3;
+					m_displayValue.Rectangle.Y = rc.Top + 2 * (rc.Height / 3);
 					break;
 			}
 
-			m_displayValue.Rectangle.Width  = (int)rc.Width / 3;
-			m_displayValue.Rectangle.Height = (int)rc.Height / 3;
+			m_displayValue.Rectangle.Width  = rc.Width / 3;
+			m_displayValue.Rectangle.Height = rc.Height / 3;
 
 			string dispVal = GetDisplayValue(m_internalValue);
 
@@ -1010,8 +1010,8 @@ namespace Dratalin.HMI
 			float rad = m_scale.DegreesToRadians(adjAngle);
 
 			// calculate X y using trig
-			float cx = (float)Math.Cos((double)rad);
-			float cy = (float)Math.Sin((double)rad);
+			float cx = (float)Math.Cos(rad);
+			float cy = (float)Math.Sin(rad);
 
 			Point center = m_scale.CenterPoint;
 			// Screen Y grows downward, so a positive sine puts the point below the centre and

@@ -90,25 +90,25 @@ namespace Dratalin.HMI
 
             // Set our start and end positions using the default
             // values
-            m_startPosition = (int)7;
-            m_stopPosition = (int)5;
+            m_startPosition = (int)Position.SevenOClock;
+            m_stopPosition = (int)Position.FiveOClock;
 
             // Calculate our default angles from the default positions.
-            m_minAngle = (float)((m_startPosition * 30) - 90);
-            m_maxAngle = (float)((m_stopPosition * 30) - 90);
+            m_minAngle = (m_startPosition * 30) - 90;
+            m_maxAngle = (m_stopPosition * 30) - 90;
 
             // Calculate our range based upon the max and min angles.
-            m_range = (float)(360 - Math.Abs(m_minAngle - m_maxAngle));
+            m_range = 360 - Math.Abs(m_minAngle - m_maxAngle);
 
             // Set our default number of ticks.
-            m_majorTickCount = (int)11;
-            m_minorTickCount = (int)0;
-            m_labelPrecision = (int)0;
+            m_majorTickCount = 11;
+            m_minorTickCount = 0;
+            m_labelPrecision = 0;
 
             // We can always change these later if the user doesn't
             // like these settings.
             m_tickLabelColor = Color.Black;
-            m_font = new Font("Arial", (float)8.0, FontStyle.Regular);
+            m_font = new Font("Arial", 8f, FontStyle.Regular);
 
             // The label lists can hold one entry per stored major tick.
             m_defaultLabels = new ArrayList(m_majorTickCount);
@@ -137,11 +137,11 @@ namespace Dratalin.HMI
 
             // Set our start and end positions using the default
             // values
-            m_startPosition = (int)7;
-            m_stopPosition = (int)5;
-            m_minAngle = (float)((m_startPosition * 30) - 90);
-            m_maxAngle = (float)((m_stopPosition * 30) - 90);
-            m_range = (float)(360 - Math.Abs(m_minAngle - m_maxAngle));
+            m_startPosition = (int)Position.SevenOClock;
+            m_stopPosition = (int)Position.FiveOClock;
+            m_minAngle = (m_startPosition * 30) - 90;
+            m_maxAngle = (m_stopPosition * 30) - 90;
+            m_range = 360 - Math.Abs(m_minAngle - m_maxAngle);
 
             m_tickLabelColor = Color.Black;
             m_font = labelFont;
@@ -167,11 +167,11 @@ namespace Dratalin.HMI
 
             // Set our start and end positions using the default
             // values
-            m_startPosition = (int)7;
-            m_stopPosition = (int)5;
-            m_minAngle = (float)((m_startPosition * 30) - 90);
-            m_maxAngle = (float)((m_stopPosition * 30) - 90);
-            m_range = (float)(360 - Math.Abs(m_minAngle - m_maxAngle));
+            m_startPosition = (int)Position.SevenOClock;
+            m_stopPosition = (int)Position.FiveOClock;
+            m_minAngle = (m_startPosition * 30) - 90;
+            m_maxAngle = (m_stopPosition * 30) - 90;
+            m_range = 360 - Math.Abs(m_minAngle - m_maxAngle);
 
             m_tickLabelColor = Color.Black;
             m_font = labelFont;
@@ -194,11 +194,11 @@ namespace Dratalin.HMI
             m_majorTickCount = majorTickCount + 2;
             m_minorTickCount = minorTickCount;
 
-            m_startPosition = (int)7;
-            m_stopPosition = (int)5;
-            m_minAngle = (float)((m_startPosition * 30) - 90);
-            m_maxAngle = (float)((m_stopPosition * 30) - 90);
-            m_range = (float)(360 - Math.Abs(m_minAngle - m_maxAngle));
+            m_startPosition = (int)Position.SevenOClock;
+            m_stopPosition = (int)Position.FiveOClock;
+            m_minAngle = (m_startPosition * 30) - 90;
+            m_maxAngle = (m_stopPosition * 30) - 90;
+            m_range = 360 - Math.Abs(m_minAngle - m_maxAngle);
 
             m_tickLabelColor = Color.Black;
             m_font = labelFont;
@@ -298,7 +298,7 @@ namespace Dratalin.HMI
                     m_startPosition = 12;
                 }
 
-                m_minAngle = (float)((m_startPosition * 30) - 90);
+                m_minAngle = (m_startPosition * 30) - 90;
 
                 // Keeps the angle in 0..360. For example, position 1 gives -60, which becomes 300.
                 if (m_minAngle < 0) {
@@ -309,9 +309,9 @@ namespace Dratalin.HMI
                 // the plain difference. Otherwise it wraps through 0. For example, start 120 and
                 // stop 60 give 360 - 60 = 300.
                 if (m_maxAngle > m_minAngle) {
-                    m_range = (float)(m_maxAngle - m_minAngle);
+                    m_range = m_maxAngle - m_minAngle;
                 } else {
-                    m_range = (float)(360 - Math.Abs(m_minAngle - m_maxAngle));
+                    m_range = 360 - Math.Abs(m_minAngle - m_maxAngle);
                 }
             }
         }
@@ -327,7 +327,7 @@ namespace Dratalin.HMI
                     m_stopPosition = 12;
                 }
 
-                m_maxAngle = (float)((m_stopPosition * 30) - 90);
+                m_maxAngle = (m_stopPosition * 30) - 90;
 
                 if (m_maxAngle < 0) {
                     m_maxAngle = m_maxAngle + 360;
@@ -336,9 +336,9 @@ namespace Dratalin.HMI
                 // The same range rule as StartPosition. Both setters must recompute it, since
                 // either end can change.
                 if (m_maxAngle > m_minAngle) {
-                    m_range = (float)(m_maxAngle - m_minAngle);
+                    m_range = m_maxAngle - m_minAngle;
                 } else {
-                    m_range = (float)(360 - Math.Abs(m_minAngle - m_maxAngle));
+                    m_range = 360 - Math.Abs(m_minAngle - m_maxAngle);
                 }
             }
         }
@@ -512,7 +512,7 @@ namespace Dratalin.HMI
             Rectangle rcTick = Rectangle.Empty;
             // There are count - 1 gaps across the sweep. For example, 300 / (11 - 1) = 30 degrees
             // per tick.
-            float interval = (float)(m_range / (m_majorTickCount - 1));
+            float interval = m_range / (m_majorTickCount - 1);
             float angle = m_minAngle;
             Point loc;
             // At least 6 pixels across. Radius 100 gives 13.
@@ -553,7 +553,7 @@ namespace Dratalin.HMI
         protected virtual void DrawMediumMajorTicks(Graphics g, int radius, Rectangle rc, System.Drawing.Point centerPoint, Color color) {
             float tickRadius = radius + Math.Max((float)(0.3 * radius), 5);
             Rectangle rcTick = Rectangle.Empty;
-            float interval = (float)(m_range / (m_majorTickCount - 1));
+            float interval = m_range / (m_majorTickCount - 1);
             float angle = m_minAngle;
             Point loc;
             // Fixed size for radii from 21 to 25.

@@ -248,7 +248,7 @@ namespace Dratalin.HMI
 			set
 			{
 				// Precision is kept between 0 and 5 decimal places.
-				m_labelPrecision = (int)Math.Max(0, Math.Min(value, (int)5));
+				m_labelPrecision = Math.Max(0, Math.Min(value, 5));
 				this.UpdateLabels();
 			}
 		}
@@ -390,9 +390,9 @@ namespace Dratalin.HMI
 			//draw minor ticks
 			//drawing line upward
 			float y = rc.Top;
-			float interval = (float)(rc.Bottom - rc.Top) / (float)numTicks;
-			float x = (float)(rc.Right);
-			float endX = (float)(x - labelHeight/4) + 1;
+			float interval = (float)(rc.Bottom - rc.Top) / numTicks;
+			float x = rc.Right;
+			float endX = x - labelHeight/4 + 1;
 			Pen pen = new Pen(m_minorTickColor);
 			m_minorTickYValues = new float[numTicks + 1];
 			for(i = 0; i <= numTicks; i++)
@@ -409,10 +409,10 @@ namespace Dratalin.HMI
 
 			//draw major ticks
 			//drawing line upward
-			interval = (float)(rc.Bottom - rc.Top) / (float)majTickCount;
+			interval = (float)(rc.Bottom - rc.Top) / majTickCount;
 			y = rc.Top;
-			x = (float)(rc.Right);
-			endX = (float)(x - (labelHeight/2)) + 2;
+			x = rc.Right;
+			endX = x - labelHeight/2 + 2;
 			Pen majorPen = new Pen(m_majorTickColor);
 			m_majorTickYValues = new float[majTickCount + 1];
 			for(i = 0; i <= majTickCount; i++)
@@ -426,8 +426,8 @@ namespace Dratalin.HMI
 			if(m_bShowLabels == true)
 			{
 				//print labels upwards
-				y = (float)rc.Bottom - (float)(labelHeight/2);
-				x = (float)rc.Left;
+				y = rc.Bottom - labelHeight/2;
+				x = rc.Left;
 				SolidBrush sb = new SolidBrush(m_tickLabelColor);
 				for(i = 0; i <= majTickCount; i++)
 				{
@@ -458,8 +458,8 @@ namespace Dratalin.HMI
 			//draw minor ticks
 			float x = rc.Left;
 			float y = rc.Bottom;
-			float endY = (float)(y - labelHeight/4) + 1;
-			float interval = (float)(rc.Right - rc.Left) / (float)numTicks;
+			float endY = y - labelHeight/4 + 1;
+			float interval = (float)(rc.Right - rc.Left) / numTicks;
 			Pen pen = new Pen(m_minorTickColor);
 			m_minorTickXValues = new float[numTicks + 1];
 			for(i = 0; i <= numTicks; i++)
@@ -471,10 +471,10 @@ namespace Dratalin.HMI
 			}
 
 			//draw major ticks
-			interval = (float)(rc.Right - rc.Left) / (float)majTickCount;
+			interval = (float)(rc.Right - rc.Left) / majTickCount;
 			x = rc.Left;
 			y = rc.Bottom;
-			endY = (float)(y - labelHeight/2) + 2;
+			endY = y - labelHeight/2 + 2;
 			Pen majorPen = new Pen(m_majorTickColor);
 			m_majorTickXValues = new float[majTickCount + 1];
 			for(i = 0; i <= majTickCount; i++)
@@ -518,9 +518,9 @@ namespace Dratalin.HMI
 			float labelWidth = GetMaxLabelSize(g);
 
 			//draw minor ticks
-			float interval = (float)(rc.Right - rc.Left) / (float)numTicks;
-			float x = (float)rc.X;
-			float y = (float)rc.Y + (float)labelHeight;
+			float interval = (float)(rc.Right - rc.Left) / numTicks;
+			float x = rc.X;
+			float y = rc.Y + labelHeight;
 			float endY = y - labelHeight/4f;
 
 			m_minorTickXValues = new float[numTicks + 1];
@@ -539,7 +539,7 @@ namespace Dratalin.HMI
 			y = rc.Y + labelHeight/2f;
 			endY = rc.Y + 1;
 			
-			interval = (float)(rc.Right - rc.Left) / (float)majTickCount;
+			interval = (float)(rc.Right - rc.Left) / majTickCount;
 			m_majorTickXValues = new float[majTickCount + 1];
 			for(i = 0; i <= majTickCount; i++)
 			{
@@ -628,7 +628,7 @@ namespace Dratalin.HMI
 						// The step is computed in decimal to avoid binary rounding. For example,
 						// with range 0..10 and 4 interior ticks, the step is 2 and the labels are
 						// 0, 2, 4, 6, 8, 10.
-						double tickValue = (double)((decimal)i*((m_maxValue-m_minValue)/(decimal)(m_majorTickCount+1)));
+						double tickValue = (double)(i*((m_maxValue-m_minValue)/(m_majorTickCount+1)));
 						tickValue += (double)m_minValue;
 						label = string.Format(formatString, tickValue);
 						m_labels.Add(new TickLabel(tickValue, label));

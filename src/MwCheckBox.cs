@@ -584,9 +584,8 @@ namespace Dratalin.HMI
 				// draw the label
 				g.DrawString(this.Text, this.Font, brush, left, top);
 			}
-			catch(Exception e)
+			catch
 			{
-				string sMsg = e.Message;
 			}
 			finally
 			{

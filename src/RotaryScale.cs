@@ -186,7 +186,7 @@ namespace Dratalin.HMI
 			double offset = 0;
 			// A major tick count of zero gives an infinite spacing, and an increment of zero makes
 			// the offset below undefined.
-			double majorTickSpace = (double)rectangle.Height/(double)m_majorTickCount;
+			double majorTickSpace = (double)rectangle.Height/m_majorTickCount;
 
 			//calc pixel offset
 			double dblMTline = System.Math.Floor(value / m_majorTickIncrement);
@@ -203,7 +203,7 @@ namespace Dratalin.HMI
 
 			// The first label sits half the visible tick count below the current major line, e.g.
 			// line 30, increment 10, 5 ticks gives 10, 20 ... 60.
-			double firstLabel = dblMTline * m_majorTickIncrement - (int)(m_majorTickCount / 2) * m_majorTickIncrement;
+			double firstLabel = dblMTline * m_majorTickIncrement - (m_majorTickCount / 2) * m_majorTickIncrement;
 			// Builds "{0:fN}" in two steps because the braces of the final format cannot be
 			// written inside this Format call without escaping.
 			string format= string.Format(@"0:f{0}",m_labelPrecision);
@@ -291,7 +291,7 @@ namespace Dratalin.HMI
 		{
 			//major tick
 			double offset = 0;
-			double majorTickSpace = (double)rectangle.Width/(double)m_majorTickCount;
+			double majorTickSpace = (double)rectangle.Width/m_majorTickCount;
 
 			//calc pixel offset
 			double dblMTline = System.Math.Floor(value / m_majorTickIncrement);
@@ -304,7 +304,7 @@ namespace Dratalin.HMI
 			
 			string[] labels = new string[m_majorTickCount + 1];
 
-			double firstLabel = dblMTline * m_majorTickIncrement - (int)(m_majorTickCount / 2) * m_majorTickIncrement;
+			double firstLabel = dblMTline * m_majorTickIncrement - (m_majorTickCount / 2) * m_majorTickIncrement;
 			string format= string.Format("0:f{0}",m_labelPrecision);
 			string formatString = "{"+format+"}";
 

@@ -106,7 +106,7 @@ namespace Dratalin.HMI
 			float labelWidth = GetMaxLabelSize(g);
 
 			//draw minor ticks
-			float interval = (float)(rc.Right - rc.Left) / (float)numTicks;
+			float interval = (float)(rc.Right - rc.Left) / numTicks;
 			float x = rc.X;
 			float y  = rc.Y;
 			float endY = y + (float)labelHeight/2;
@@ -126,8 +126,8 @@ namespace Dratalin.HMI
 			//draw major ticks
 			x = rc.X;
 			y = rc.Y;
-			endY = y + (float)labelHeight;
-			interval = (float)(rc.Right - rc.Left) / (float)majTickCount;
+			endY = y + labelHeight;
+			interval = (float)(rc.Right - rc.Left) / majTickCount;
 			m_majorTickXValues = new float[majTickCount + 1];
 			pen = new Pen(m_majorTickColor);
 			for(i = 0; i <= majTickCount; i++)
@@ -196,7 +196,7 @@ namespace Dratalin.HMI
 			float endY;
 
 			//draw minor ticks
-			RectangleF rcF = (RectangleF) rc;
+			RectangleF rcF = rc;
 			y = rcF.Y;
 			endY = y + (float)labelHeight/2;
 			m_minorTickXValues = new float[minorTickTable.Count];
@@ -235,7 +235,7 @@ namespace Dratalin.HMI
 				x = (float)de.Value;
 				string s = (string)de.Key;
 				// The measured width is padded by 10%, matching the padding in GetMaxLabelSize.
-				float width = 1.1f *(float)g.MeasureString(s, m_font).Width;
+				float width = 1.1f *g.MeasureString(s, m_font).Width;
 				x -= (width/2);
 				Rectangle r = new Rectangle((int)x, (int)y, (int)width, labelHeight);
 

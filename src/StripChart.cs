@@ -430,7 +430,7 @@ namespace Dratalin.HMI
                                         // TickCount is msec resolution; taken modulo 2^32, the
                                         // elapsed time stays right when the counter wraps.
                                         long ticksElapsed = (uint)(ticks - m_startTicks);
-                                        double secondsElapsed = ((double)ticksElapsed / 1000.0);
+                                        double secondsElapsed = ticksElapsed / 1000.0;
                                         // In date-time mode the ring slot comes from wall-clock
                                         // time, not from how many values arrived. m_stepSize is
                                         // samples per second, so StepSize 0.5 gives m_stepSize 2,
@@ -475,7 +475,7 @@ namespace Dratalin.HMI
                                         m_startTime = DateTime.Now;
                                         m_startTicks = System.Environment.TickCount;
 
-                                        m_displayStartTime = m_startTime.AddSeconds(((double)m_bufferSize / m_stepSize) * -1.0);
+                                        m_displayStartTime = m_startTime.AddSeconds((m_bufferSize / m_stepSize) * -1.0);
                                     }
 
                                     // now add data to the buffer for next time.
@@ -681,7 +681,7 @@ namespace Dratalin.HMI
                                 // TickCount is msec resolution; taken modulo 2^32, the
                                 // elapsed time stays right when the counter wraps.
                                 long ticksElapsed = (uint)(ticks - m_startTicks);
-                                double secondsElapsed = ((double)ticksElapsed / 1000.0);
+                                double secondsElapsed = ticksElapsed / 1000.0;
                                 sampleCount = (int)(secondsElapsed * m_stepSize);
 
                                 if (sampleCount < index)
@@ -713,7 +713,7 @@ namespace Dratalin.HMI
                                 m_startTime = DateTime.Now;
                                 m_startTicks = System.Environment.TickCount;
 
-                                m_displayStartTime = m_startTime.AddSeconds(((double)m_bufferSize / m_stepSize) * -1.0);
+                                m_displayStartTime = m_startTime.AddSeconds((m_bufferSize / m_stepSize) * -1.0);
                             }
 
                             // now add data to the buffer for next time.
@@ -1133,7 +1133,7 @@ namespace Dratalin.HMI
             SizeF stringSize;
             stringSize = GetLabelSize(g, str, font);
 
-            float stringX = (float)(rect.X + (rect.Width - stringSize.Width));
+            float stringX = rect.X + (rect.Width - stringSize.Width);
 
             g.DrawString(str, font, brush, stringX, rect.Y);
         }
@@ -1151,7 +1151,7 @@ namespace Dratalin.HMI
             SizeF stringSize;
             stringSize = GetLabelSize(g, str, font);
 
-            float stringX = (float)(rect.X + (rect.Width - stringSize.Width) / 2.0f);
+            float stringX = rect.X + (rect.Width - stringSize.Width) / 2.0f;
 
             g.DrawString(str, font, brush, stringX, rect.Y);
         }
@@ -1427,7 +1427,7 @@ namespace Dratalin.HMI
                     // With a full display, the tick origin starts at the left edge and is moved
                     // left by the number of samples already scrolled off, so the labels travel
                     // with the data.
-                    current = (float)xAxisRectangle.Left;
+                    current = xAxisRectangle.Left;
 
                     // an typical chart wraps here...
                     // since matlab's chart does not, I use a 2.0 factor in there...
@@ -1585,7 +1585,7 @@ namespace Dratalin.HMI
 
             // The caller's clip is restored at the end.
             Region originalRegion = g.Clip;
-            g.SetClip(new Rectangle(r.Left, r.Top, r.Width, r.Height));
+            g.SetClip(r);
 
             Rectangle rangeRect = this.m_plotRectangle;
             rangeRect.Inflate(-2, -2);
@@ -1597,8 +1597,7 @@ namespace Dratalin.HMI
 
             // Need to save space for "cylinder" effect..., shrink plot area by 2 pixels on each side.
             r.Inflate(-2, -2);
-            Rectangle clipRect = new Rectangle(r.X, r.Y, r.Width, r.Height);
-            g.SetClip(clipRect);
+            g.SetClip(r);
 
             // Now Plot the data
             if (m_displayBuffer != null)
@@ -1610,7 +1609,7 @@ namespace Dratalin.HMI
                 {
                     // deltaX is pixels per sample over m_displaySize - 1 intervals. deltaY is
                     // pixels per y unit: height 200 over 0..100 gives 2.
-                    double deltaX = (double)(r.Right - r.Left) / (double)(m_displaySize - 1);
+                    double deltaX = (double)(r.Right - r.Left) / (m_displaySize - 1);
                     double deltaY = (r.Bottom - r.Top) / (m_yAxis.MaxValue - m_yAxis.MinValue);
 
                     for (int plots = 0; plots < m_plotCount; plots++)
@@ -1619,9 +1618,9 @@ namespace Dratalin.HMI
                         {
                             // Traces are right-aligned: the first point is offset by the empty
                             // slots, so the newest point sits at the right edge.
-                            double currentX = r.X + (double)deltaX * (m_displaySize - displayDataCount);
+                            double currentX = r.X + deltaX * (m_displaySize - displayDataCount);
                             // Screen y grows downward, so values are measured up from the bottom.
-                            double currentY = r.Bottom - (double)deltaY * (m_displayBuffer[plots, 0] - m_yAxis.MinValue);
+                            double currentY = r.Bottom - deltaY * (m_displayBuffer[plots, 0] - m_yAxis.MinValue);
 
                             double origX = currentX;
                             double origY = currentY;
@@ -1633,8 +1632,8 @@ namespace Dratalin.HMI
                             {
                                 for (int i = 1; i < displayDataCount; i++)
                                 {
-                                    double newX = currentX + (double)(deltaX * i);
-                                    double newY = r.Bottom - (double)deltaY * (m_displayBuffer[plots, i] - m_yAxis.MinValue);
+                                    double newX = currentX + deltaX * i;
+                                    double newY = r.Bottom - deltaY * (m_displayBuffer[plots, i] - m_yAxis.MinValue);
                                     g.DrawLine(pen, (int)origX, (int)origY, (int)newX, (int)newY);
 
                                     origX = newX;

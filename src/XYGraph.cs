@@ -281,7 +281,7 @@ namespace Dratalin.HMI
 								m_xValues = new double[m_numberOfPoints];
 								for(int i=0;i<m_plotCount;i++)
 								{
-									m_yValues[i].Size = m_numberOfPoints;;
+									m_yValues[i].Size = m_numberOfPoints;
 								}
 								for(int i=0;i<m_numberOfPoints;i++)
 								{
@@ -385,8 +385,7 @@ namespace Dratalin.HMI
 			DrawGrids(g,plotRectangle);
 			// Lines are clipped 2 px inside the plot area so they do not overwrite the border.
 			rect.Inflate(-2,-2);
-			Rectangle rect2 = new Rectangle(rect.X,rect.Y,rect.Width,rect.Height);
-			g.SetClip(rect2);
+			g.SetClip(rect);
 			int number, j;
 			if((m_xValues != null) & (m_yValues != null))
 			{
@@ -402,10 +401,10 @@ namespace Dratalin.HMI
 					{
 						if(m_yValues[c].Visible)
 						{
-							float startX = (float)rect.X + xScale*((float)m_xValues[0]-(float)m_xAxis.MinValue);
+							float startX = rect.X + xScale*((float)m_xValues[0]-(float)m_xAxis.MinValue);
 							// Screen y grows downward, so values are measured up from the bottom
 							// edge.
-							float startY = (float)rect.Bottom - yScale*((float)m_yValues[c].Y[0]-(float)m_yAxis.MinValue);
+							float startY = rect.Bottom - yScale*((float)m_yValues[c].Y[0]-(float)m_yAxis.MinValue);
 							Color outlineColor = m_yValues[c].Color;
 							float x1 = startX;
 							float y1 = startY;
