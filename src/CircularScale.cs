@@ -8,11 +8,12 @@ using System.Windows.Forms;
 namespace Dratalin.HMI
 {
     /// <summary>
-    /// Converts the scale for the property grid. The stored major tick count always includes the
-    /// two end ticks, so it is two more than the MajorTickCount property shows.
+    /// The scale of a dial: major ticks with labels and minor dots, laid clockwise from the start
+    /// position to the stop position. The stored major tick count always includes the two end
+    /// ticks, so it is two more than the MajorTickCount property shows.
     /// </summary>
     [TypeConverter(typeof(CircularScaleTypeConverter))]
-        public class CircularScale
+    public class CircularScale
     {
         #region " Class Level Variables "
 
